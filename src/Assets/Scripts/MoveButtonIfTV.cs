@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class MoveButtonIfTV : MonoBehaviour
+{
+	public Vector3 NewPos;
+    void Awake()
+    {
+    }
+}

@@ -1,0 +1,89 @@
+using UnityEngine;
+
+public class MissionV2 : MonoBehaviour
+{
+	public enum MISSION_TYPE
+	{
+		COINS,
+		DODGES,
+		HEARTS,
+		GOLD_MUSHROOM,
+		PORTALS,
+		BAD_MUSHROOM,
+		SHIELD,
+		CHESTS,
+		FREEZES
+	}
+
+	public MISSION_TYPE MissionType;
+
+	public int MissionGold;
+
+	public int MissionId;
+
+	public bool IsCompleted;
+
+	public bool WasRewardCollected;
+
+	private void Start()
+	{
+	}
+
+	public void LoadMissionData()
+	{
+		if (PlayerPrefs.HasKey("Mission" + MissionId + "_IsCompleted"))
+		{
+			IsCompleted = PlayerPrefs.GetInt("Mission" + MissionId + "_IsCompleted") == 1;
+			WasRewardCollected = PlayerPrefs.GetInt("Mission" + MissionId + "_WasRewardCollected") == 1;
+		}
+		else
+		{
+			PlayerPrefs.SetInt("Mission" + MissionId + "_IsCompleted", 0);
+			PlayerPrefs.SetInt("Mission" + MissionId + "_WasRewardCollected", 0);
+		}
+	}
+
+	public void SaveMissionData()
+	{
+		PlayerPrefs.SetInt("Mission" + MissionId + "_IsCompleted", IsCompleted ? 1 : 0);
+		PlayerPrefs.SetInt("Mission" + MissionId + "_WasRewardCollected", WasRewardCollected ? 1 : 0);
+	}
+
+	public string GetStatusText()
+	{
+		string empty = string.Empty;
+		switch (MissionType)
+		{
+		case MISSION_TYPE.BAD_MUSHROOM:
+			empty = MyboxLocaleController.Instance.Translate("bad shrooms");
+			break;
+		case MISSION_TYPE.CHESTS:
+			empty = MyboxLocaleController.Instance.Translate("chests");
+			break;
+		case MISSION_TYPE.COINS:
+			empty = MyboxLocaleController.Instance.Translate("coins");
+			break;
+		case MISSION_TYPE.DODGES:
+			empty = MyboxLocaleController.Instance.Translate("dodges");
+			break;
+		case MISSION_TYPE.GOLD_MUSHROOM:
+			empty = MyboxLocaleController.Instance.Translate("gold shrooms");
+			break;
+		case MISSION_TYPE.HEARTS:
+			empty = MyboxLocaleController.Instance.Translate("hearts");
+			break;
+		case MISSION_TYPE.PORTALS:
+			empty = MyboxLocaleController.Instance.Translate("portals");
+			break;
+		case MISSION_TYPE.SHIELD:
+			empty = MyboxLocaleController.Instance.Translate("shields");
+			break;
+		case MISSION_TYPE.FREEZES:
+			empty = MyboxLocaleController.Instance.Translate("colds");
+			break;
+		}
+		int num = 0;
+		num = ((!IsCompleted) ? PDSaveManager.currentMissionGoldCount : MissionGold);
+		return num + "/" + MissionGold + " " + empty;
+	}
+}

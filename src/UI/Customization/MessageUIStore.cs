@@ -1,0 +1,33 @@
+using Holoville.HOTween;
+using UnityEngine;
+using UnityEngine.UI;
+
+public class MessageUIStore : MonoBehaviour
+{
+	public Text Cost;
+
+	public Image SelectedChar;
+
+	private Vector3 DisplayPosition = new Vector3(0f, 160f, 0f);
+
+	private Vector3 ResetPosition = new Vector3(0f, 1500f, 0f);
+
+	public void ShowMessage(Sprite sprite, string cost)
+	{
+		Cost.text = cost;
+		SelectedChar.sprite = sprite;
+		AnimateDown();
+	}
+
+	public void Reset()
+	{
+		((Component)this).gameObject.SetActive(false);
+		((Component)this).transform.position = ResetPosition;
+	}
+
+	private void AnimateDown()
+	{
+		((Component)this).gameObject.SetActive(true);
+		HOTween.To(((Component)this).transform.GetComponent<RectTransform>(), 0.8f, new TweenParms().Prop("position", DisplayPosition));
+	}
+}
