@@ -44,6 +44,7 @@ public class CharacterControl : MonoBehaviour
         LADYRED,
         COWBOY,
         VIKING,
+        BEAR,
     }
 
     public DodgerPlayer CurrentCharacter;

@@ -215,7 +215,7 @@ public class MainMenuUI : MonoBehaviour {
 
     void Update()
 	{
-        if(PixelDodgeManager.Instance.gameState == PixelDodgeManager.EGameState.MainMenu)
+        if(PixelDodgeManager.Instance.gameState == PDGameState.Main)
         {
             if(Input.GetKey("escape")){
                 Application.Quit();

@@ -245,7 +245,7 @@ public class PDSaveManager
         PlayerPrefs.Save();
     }
 
-    public static void SaveStarsIfMoreStars(int stars, int map_id)
+    public static void SaveStarsIfMoreStars(int stars, int map_id = 0)
     {
         switch (map_id)
         {

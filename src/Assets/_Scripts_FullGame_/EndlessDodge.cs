@@ -1564,6 +1564,8 @@ public class EndlessDodge : MonoBehaviour
                     RunTimer();     // Time of game effect and character alive
                 }
 
+                CheckKeyboardInput();
+
                 if (CoreServices.Instance.HasController())     // controller support
                 {
                     float moveX = Input.GetAxis("Horizontal");

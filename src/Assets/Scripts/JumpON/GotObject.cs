@@ -23,7 +23,7 @@ public class GotObject : MonoBehaviour {
 		}
 	}
 
-	public void MakeCoin(bool isBillete)
+	public void MakeCoin(bool isBillete = false)
 	{
 		if (isBillete)
 		{

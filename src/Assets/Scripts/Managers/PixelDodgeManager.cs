@@ -470,3 +470,5 @@ public class PixelDodgeManager : MonoBehaviour
 		PushNotificationsControl.Instance.ScheduleNotifyFreeGift (minutes);
 	}
 }
+
+public enum PDGameState { Main, InGame, Store }

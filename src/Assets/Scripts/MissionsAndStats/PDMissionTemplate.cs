@@ -14,3 +14,5 @@ public abstract class PDMissionTemplate : MonoBehaviour
     public abstract bool wasRewarded();
 	public abstract bool isOneRun();
 }
+
+public enum MissionGameType { }

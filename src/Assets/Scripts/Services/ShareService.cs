@@ -4,6 +4,7 @@ using System.IO;
 using UnityEngine;
 using UnityEngine.UI;
 using TapjoyUnity;
+using UnityAndroidPermissions;
 
 public class ShareService : MonoBehaviour
 {

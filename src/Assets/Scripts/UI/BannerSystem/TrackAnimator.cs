@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class TrackAnimator : MonoBehaviour {
+
+	public Transform background;
+}
