@@ -35,10 +35,13 @@ namespace UnityEngine
         }
 
         internal static void Register(GameObject g) => objects.Add(g);
+        /// <summary>Every component of that type in the scene, on screen or not.</summary>
+        public static IEnumerable<Component> SceneComponents(Type type) => SceneObjects().SelectMany(g => g.components).Where(c => type.IsInstanceOfType(c) && !c.destroyed).ToList();
         internal static IEnumerable<GameObject> SceneObjects() => objects.Where(g => !g.destroyed && !g.transform.root.gameObject.prefab);
 
         /// <summary>Marks a builder's template: not part of the scene, it gets no message; its clones do.</summary>
         public static GameObject MakePrefab(GameObject g) { g.prefab = true; return g; }
+        public static bool IsPrefab(GameObject g) => g.transform.root.gameObject.prefab;
 
         public static void LoadScene(string name)
         {
