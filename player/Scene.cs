@@ -79,7 +79,9 @@ namespace Player
             characters.Characters = BuildCharacters();
             BuildGame(manager, cameras);
             BuildUI(manager, locale);
-            foreach (var c in new[] { typeof(ShareService), typeof(ShareImage), typeof(ShareGameplay), typeof(ShareServiceStore) }) Obj(c.Name, null, true, c);
+            foreach (var c in new[] { typeof(ShareService), typeof(ShareImage), typeof(ShareGameplay), typeof(ShareServiceStore) }) Obj(c.Name, null, true, c, typeof(Animator));
+            var shareService = made.Last(g => g.name == "ShareService").GetComponent<ShareService>();
+            shareService.ScoreStars = Enumerable.Range(1, 5).Select(i => { var s = Obj("ScoreStar" + i, shareService.transform, false); Obj("Shine", s.transform); return s.transform; }).ToArray();
 
             FillReferences();
         }
@@ -273,8 +275,7 @@ namespace Player
         {
             var canvas = Obj("Canvas", null, true, typeof(CanvasScaleUpdater)).transform;
 
-            // Main menu
-            var menu = Comp<MainMenuUI>("MainMenuUI", canvas);
+            // In game
             Text Label(string name, Transform parent, string text, bool active = true) { var t = Comp<Text>(name, parent, active, typeof(TextFieldSettings)); t.text = text; return t; }
             Button ButtonObj(string name, Transform parent, string text = null, bool active = true)
             {
@@ -282,6 +283,11 @@ namespace Player
                 if (text != null) Label("Text", b.transform, text);
                 return b;
             }
+            var ui = Comp<PixelDodgeUI>("PixelDodgeUI", canvas);
+            ui.main_title_ui = Obj("main_title_ui", ui.transform);
+            Label("Title", ui.main_title_ui.transform, "PIXEL DODGERS");
+            // Main menu
+            var menu = Comp<MainMenuUI>("MainMenuUI", ui.main_title_ui.transform);
             menu.Stars = Obj("Stars", menu.transform).transform;
             for (int i = 0; i < 5; i++) Obj("Particles", Obj("Star" + (i + 1), menu.Stars, true, typeof(Image)).transform, false);
             menu.StarOn = Art("star_on");
@@ -295,16 +301,12 @@ namespace Player
             menu.FacebookLeader = Obj("FacebookLeader", menu.transform, false).transform;
             menu.FacebookLeaderAvatar = Comp<Image>("FacebookLeaderAvatar", menu.FacebookLeader);
             var menuTexts = new List<GameObject> { start.GetComponentInChildren<Text>().gameObject, menu.LockedMessage.gameObject };
-            foreach (var name in new[] { "PreviousMap", "NextMap", "Store", "Settings", "Achievements", "Leaderboard" })
+            foreach (var name in new[] { "Previous", "Next", "Store", "Settings", "Achievements", "Leaderboard" })
                 menuTexts.Add(ButtonObj(name + "Button", menu.transform, name.ToLower()).GetComponentInChildren<Text>().gameObject);
             locale.ObjectsToTranslate = menuTexts;
             manager.MenuUI = menu;
             manager.DefaultGamepadSelectionMain = start;
 
-            // In game
-            var ui = Comp<PixelDodgeUI>("PixelDodgeUI", canvas);
-            ui.main_title_ui = Obj("main_title_ui", ui.transform);
-            Label("Title", ui.main_title_ui.transform, "PIXEL DODGERS");
             ui.game_ui = Obj("game_ui", ui.transform, false);
             ui.game_ui_timer = Label("game_ui_timer", ui.game_ui.transform, "0");
             ui.game_ui_top_time = Label("game_ui_top_time", ui.game_ui.transform, "0");
@@ -518,7 +520,7 @@ namespace Player
                         var types = new List<Type>();
                         if (t != typeof(GameObject) && !typeof(Transform).IsAssignableFrom(t)) types.Add(t);
                         else types.Add(typeof(Animator));
-                        if (f.Name.Contains("Button") || f.Name.Contains("Btn")) types.AddRange(new[] { typeof(Image), typeof(Button) });
+                        if ((t == typeof(GameObject) || t == typeof(Transform)) && (f.Name.EndsWith("Button") || f.Name.EndsWith("Btn")) && !f.Name.EndsWith("InButton")) types.AddRange(new[] { typeof(Image), typeof(Button) });
                         GameObject child = Obj(f.Name, c.transform, true, types.Distinct().ToArray());
                         f.SetValue(c, t == typeof(GameObject) ? child : (object)child.GetComponent(t));
                     }

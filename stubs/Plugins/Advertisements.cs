@@ -16,6 +16,7 @@ namespace UnityEngine.Advertisements
         public static bool isInitialized => initialized;
         public static bool isShowing { get; private set; }
         public static void SetReadyForTests(bool value) => ready = value;
+        internal static void Reset() { initialized = isShowing = false; ready = true; }
         public static void Initialize(string gameId, bool testMode = false) { initialized = true; Debug.Log("UNITY ADS initialized " + gameId); }
         public static bool IsReady(string placementId = null) => initialized && ready && !isShowing;
 

@@ -31,6 +31,7 @@ namespace Facebook.Unity
     {
         public static bool IsInitialized { get; private set; }
         public static bool IsLoggedIn { get; private set; }
+        internal static void Reset() => IsInitialized = IsLoggedIn = false;
 
         static JsonNode Profile()
         {

@@ -22,6 +22,7 @@ namespace GooglePlayGames
 
         public void Authenticate(Action<bool> callback) { authenticated = true; callback?.Invoke(true); }
         public bool IsAuthenticated() => authenticated;
+        internal void Reset() => authenticated = false;
 
         public void ReportProgress(string id, double progress, Action<bool> callback)
         {

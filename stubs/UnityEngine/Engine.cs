@@ -32,6 +32,8 @@ namespace UnityEngine
             objects.Clear(); behaviours.Clear(); pendingDestroy.Clear(); invokes.Clear(); coroutines.Clear(); touching.Clear();
             pendingLoad = null; QuitRequested = false;
             Time.Reset(); Input.Reset(); PlayerPrefs.Reload();
+            Facebook.Unity.FB.Reset(); Advertisements.Advertisement.Reset(); Purchasing.UnityPurchasing.PayForTests(false);
+            GooglePlayGames.PlayGamesPlatform.Instance.Reset(); UI.Selectable.Reset();
         }
 
         internal static void Register(GameObject g) => objects.Add(g);
@@ -153,7 +155,7 @@ namespace UnityEngine
             for (Type t = from.GetType(); t != typeof(Behaviour) && t != typeof(Component) && t != typeof(MonoBehaviour); t = t.BaseType)
                 foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
-                    if (f.IsNotSerialized || f.IsInitOnly) continue;
+                    if (f.IsDefined(typeof(NonSerializedAttribute)) || f.IsInitOnly) continue;
                     if (!own && !f.IsPublic && f.GetCustomAttribute<SerializeField>() == null) continue;
                     f.SetValue(to, Remap(f.GetValue(from), map));
                 }
@@ -229,7 +231,7 @@ namespace UnityEngine
                 IEnumerator top = c.stack.Peek();
                 bool more;
                 try { more = top.MoveNext(); }
-                catch (Exception e) { Debug.LogException(e); more = false; c.stack.Clear(); }
+                catch (Exception e) { Debug.LogException(e); c.stack.Clear(); break; }
                 if (!more) { c.stack.Pop(); continue; }
                 object y = top.Current;
                 if (y is IEnumerator nested) { c.stack.Push(nested); continue; }

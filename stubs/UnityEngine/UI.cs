@@ -117,6 +117,7 @@ namespace UnityEngine.UI
         }
 
         static Vector2 lastAxis;
+        internal static void Reset() => lastAxis = Vector2.zero;
         /// <summary>A controller's axis push, sent as a move to the selected object (what Unity's input module does).</summary>
         internal static void SendMoves()
         {

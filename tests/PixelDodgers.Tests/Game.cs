@@ -1,0 +1,62 @@
+// A run of the player for a test: a fresh data folder, the scene loaded, the player's commands, and what it printed.
+using System;
+using System.IO;
+using System.Linq;
+using Player;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace PixelDodgers.Tests
+{
+    public sealed class Game : IDisposable
+    {
+        public readonly string Data = Directory.CreateTempSubdirectory("pixeldodgers").FullName;
+        readonly StringWriter output = new StringWriter();
+        readonly TextWriter console = Console.Out;
+        Commands commands;
+
+        public Game()
+        {
+            Environment.SetEnvironmentVariable("PERSISTENT_DATA_PATH", Data);
+            Console.SetOut(output);
+            Start();
+        }
+
+        /// <summary>A new run of the program on the same data.</summary>
+        public void Start()
+        {
+            Engine.Reset();
+            Scene.Register();
+            Engine.LoadScene(Scene.Name);
+            commands = new Commands(output);
+            commands.Wait(Commands.FrameTime);
+        }
+
+        public void Restart()
+        {
+            PlayerPrefs.Save();
+            Start();
+        }
+
+        /// <summary>Runs the commands; gives what was printed meanwhile.</summary>
+        public string Run(params string[] lines)
+        {
+            int from = output.GetStringBuilder().Length;
+            foreach (string line in lines) commands.Run(line);
+            return output.ToString().Substring(from);
+        }
+
+        public string Screen() => Run("show");
+        public T Get<T>() where T : Component => (T)Engine.SceneComponents(typeof(T)).OrderByDescending(c => c.gameObject.activeInHierarchy).FirstOrDefault();
+        public string Inspect(string member) => Run("inspect " + member).Trim().Split(" = ", 2)[1];
+
+        public void Dispose()
+        {
+            Console.SetOut(console);
+            Engine.Reset();
+            Directory.Delete(Data, true);
+        }
+    }
+}
