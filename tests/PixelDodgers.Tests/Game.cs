@@ -2,6 +2,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using Player;
 using UnityEngine;
 using Xunit;
@@ -17,10 +18,17 @@ namespace PixelDodgers.Tests
         readonly TextWriter console = Console.Out;
         Commands commands;
 
+        // The game's statics as a new process has them
+        static readonly (FieldInfo field, object value)[] statics = typeof(EndlessDodge).Assembly.GetTypes()
+            .Where(t => !t.ContainsGenericParameters)
+            .SelectMany(t => t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
+            .Where(f => !f.IsInitOnly && !f.IsLiteral).Select(f => (f, f.GetValue(null))).ToArray();
+
         public Game()
         {
             Environment.SetEnvironmentVariable("PERSISTENT_DATA_PATH", Data);
             Console.SetOut(output);
+            foreach (var (field, value) in statics) field.SetValue(null, value);
             Start();
         }
 
