@@ -365,16 +365,27 @@ namespace Player
             BuildPrizes(manager, canvas, ButtonObj, Label);
             BuildSettings(manager, canvas, ButtonObj, Label);
 
-            var popup = Comp<PopupUI>("PopupUI", canvas, true, typeof(Animator));
+            var popup = Comp<PopupUI>("PopupUI", canvas);
+            Transform content = Popup(popup.gameObject);
             foreach (var f in typeof(PopupUI).GetFields().Where(f => f.FieldType == typeof(Transform)))
-                f.SetValue(popup, Label(f.Name, popup.transform, f.Name.ToLower().Replace('_', ' '), false).transform);
-            popup.ButtonContinue = ButtonObj("ButtonContinue", popup.transform, "continue");
-            var share = Comp<PopupShare>("PopupShare", canvas, false);
-            share.ControllerFirstSelected = ButtonObj("ButtonShare", share.transform, "share").gameObject;
-            ButtonObj("ButtonClose", share.transform, "close");
+                f.SetValue(popup, Label(f.Name, content, f.Name.ToLower().Replace('_', ' '), false).transform);
+            popup.UnlockedMessageImage = Comp<Image>("UnlockedMessageImage", popup.MESSAGE_UNLOCKED_MAP);
+            popup.ButtonContinue = ButtonObj("ButtonContinue", content, "continue");
+            var share = Comp<PopupShare>("PopupShare", canvas);
+            content = Popup(share.gameObject);
+            share.Screenshot = Comp<Image>("Screenshot", content);
+            share.ControllerFirstSelected = ButtonObj("ButtonShare", content, "share").gameObject;
+            ButtonObj("ButtonClose", content, "close");
             manager.MessageControl = Comp<MessageUI>("MessageUI", canvas, false);
             manager.MessageControl.Message = Label("Message", manager.MessageControl.transform, "");
             Comp<MessageUIStore>("MessageUIStore", canvas, false);
+        }
+
+        // A popup that its Animator's "show" and "hide" bring on screen and take away
+        static Transform Popup(GameObject popup)
+        {
+            Clips(popup, new AnimationClip("show").Key(0, "Content", true), new AnimationClip("hide").Key(0.2f, "Content", false));
+            return Obj("Content", popup.transform, false).transform;
         }
 
         static void BuildStore(PixelDodgeManager manager, Transform canvas, Func<string, Transform, string, bool, Button> button, Func<string, Transform, string, bool, Text> label)

@@ -136,7 +136,7 @@ namespace UnityEngine
 
     public class Component : Object
     {
-        [NonSerialized] public GameObject gameObject;
+        public GameObject gameObject { get; internal set; }
         public Transform transform => gameObject.transform;
         public override string name { get => gameObject.name; set => gameObject.name = value; }
         public string tag { get => gameObject.tag; set => gameObject.tag = value; }

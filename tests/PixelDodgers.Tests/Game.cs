@@ -57,6 +57,17 @@ namespace PixelDodgers.Tests
         }
 
         public string Screen() => Run("show");
+
+        /// <summary>Runs game time until the condition holds; false when it does not within the time given.</summary>
+        public bool WaitUntil(Func<bool> condition, float seconds)
+        {
+            for (float t = 0; t < seconds; t += 0.1f)
+            {
+                if (condition()) return true;
+                commands.Wait(0.1f);
+            }
+            return condition();
+        }
         public T Get<T>() where T : Component => (T)Engine.SceneComponents(typeof(T)).OrderByDescending(c => c.gameObject.activeInHierarchy).FirstOrDefault();
         public string Inspect(string member) => Run("inspect " + member).Trim().Split(" = ", 2)[1];
 

@@ -1,0 +1,91 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+namespace PixelDodgers.Tests
+{
+    // A round of play, from tap to restart.
+    public class RoundTests
+    {
+        static EndlessDodge StartRound(Game game)
+        {
+            game.Run("call MainMenuUI.TapToStart", "wait 1");
+            Assert.Contains("PopupUI/TUTORIAL_SWIPE", game.Screen());
+            game.Run("call PopupUI.Continue", "wait 1", "call PopupUI.Continue", "wait 1", "call PopupUI.Continue", "wait 1");
+            var round = game.Get<EndlessDodge>();
+            Assert.True(round.gameStarted);
+            return round;
+        }
+
+        [Fact]
+        public void ARoundOnSunsetRunsToTheGameOverAndPaysItsStars()
+        {
+            using var game = new Game();
+            Random.InitState(7);
+            var round = StartRound(game);
+            Assert.Contains("game_ui/game_ui_timer", game.Screen());
+
+            game.Run("key LeftArrow", "wait 1");
+            Assert.Equal(new Vector2(1, 2), round.currentSquare);
+            game.Run("key LeftArrow", "wait 1");
+            Assert.Equal(new Vector2(1, 2), round.currentSquare);
+            game.Run("swipe right", "wait 1");
+            Assert.Equal(new Vector2(2, 2), round.currentSquare);
+
+            int vibrations = Handheld.Vibrations;
+            Assert.True(game.WaitUntil(() => round.CharacterCurrentLives < 3, 90));
+            Assert.Contains("game_ui/Heart3 <heart_empty>", game.Screen());
+            Assert.True(Handheld.Vibrations > vibrations);
+            Assert.True(round.GetComponentInChildren<Shield>(true) != null);
+
+            round.AwardStar();
+            round.AwardStar();
+            int coins = PDSaveManager.Coins;
+            Assert.True(game.WaitUntil(() => round.isGameOver, 180));
+            float time = Mathf.Floor(round.timer);
+            game.Run("wait 12");
+            Assert.Equal(coins + 2 * 2, PDSaveManager.Coins);
+            Assert.Contains("GameOverCounterCounter \"4\"", game.Screen());
+            Assert.Equal(time, PDSaveManager.topTimeMapSunset);
+            Assert.Equal(2, PDSaveManager.map1Stars);
+            Assert.Equal((long)time, GooglePlayGames.PlayGamesPlatform.Instance.Load().Scores[Leaderboards.GetLeaderboardIdByMapName(MapController.MAP_NAME.SUNSET, false)]);
+
+            game.Run("call PopupUI.Continue", "call PopupShare.Close", "wait 1", "call EndlessDodge.RestartGameButton", "wait 1");
+            Assert.Contains("MainMenuUI/StartButton", game.Screen());
+            Assert.Equal(time, game.Get<MapController>().GetTopTime(MapController.MAP_NAME.SUNSET));
+            Assert.Equal(coins + 4, PDSaveManager.Coins);
+            Assert.Null(GameObject.Find("ActiveHolder"));
+            Assert.False(game.Get<EndlessDodge>().gameObject.activeSelf);
+        }
+
+        [Fact]
+        public void ALockedWorldDoesNotStart()
+        {
+            using var game = new Game();
+            game.Run("call MainMenuUI.NextMap", "wait 1", "call MainMenuUI.TapToStart", "wait 1");
+            Assert.Equal(PDGameState.Main, PixelDodgeManager.Instance.gameState);
+            Assert.False(game.Get<EndlessDodge>().gameObject.activeSelf);
+        }
+
+        [Fact]
+        public void AControllersAxisMovesTheCharacter()
+        {
+            using var game = new Game();
+            game.Run("pad on", "wait 5.5");
+            Assert.True(CoreServices.Instance.HasController());
+            var round = StartRound(game);
+            game.Run("axis Vertical 1", "wait 0.5", "axis Vertical 0", "wait 0.5");
+            Assert.Equal(new Vector2(2, 1), round.currentSquare);
+        }
+
+        [Fact]
+        public void AFrozenCharacterDoesNotMove()
+        {
+            using var game = new Game();
+            var round = StartRound(game);
+            round.AwardCold();
+            game.Run("key RightArrow", "wait 1");
+            Assert.Equal(new Vector2(2, 2), round.currentSquare);
+        }
+    }
+}
