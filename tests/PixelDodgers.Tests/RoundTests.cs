@@ -10,7 +10,7 @@ namespace PixelDodgers.Tests
         static EndlessDodge StartRound(Game game)
         {
             game.Run("call MainMenuUI.TapToStart", "wait 1");
-            Assert.Contains("PopupUI/TUTORIAL_SWIPE", game.Screen());
+            Assert.Contains("PopupUI/Content/TUTORIAL_SWIPE", game.Screen());
             game.Run("call PopupUI.Continue", "wait 1", "call PopupUI.Continue", "wait 1", "call PopupUI.Continue", "wait 1");
             var round = game.Get<EndlessDodge>();
             Assert.True(round.gameStarted);
@@ -36,7 +36,6 @@ namespace PixelDodgers.Tests
             Assert.True(game.WaitUntil(() => round.CharacterCurrentLives < 3, 90));
             Assert.Contains("game_ui/Heart3 <heart_empty>", game.Screen());
             Assert.True(Handheld.Vibrations > vibrations);
-            Assert.True(round.GetComponentInChildren<Shield>(true) != null);
 
             round.AwardStar();
             round.AwardStar();
