@@ -29,6 +29,7 @@ namespace PixelDodgers.Tests
             Environment.SetEnvironmentVariable("PERSISTENT_DATA_PATH", Data);
             Console.SetOut(output);
             foreach (var (field, value) in statics) field.SetValue(null, value);
+            UnityEngine.Random.InitState(1);
             Start();
         }
 

@@ -21,7 +21,6 @@ namespace PixelDodgers.Tests
         public void ARoundOnSunsetRunsToTheGameOverAndPaysItsStars()
         {
             using var game = new Game();
-            Random.InitState(7);
             var round = StartRound(game);
             Assert.Contains("game_ui/game_ui_timer", game.Screen());
 

@@ -1,0 +1,83 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+namespace PixelDodgers.Tests
+{
+    // MapController: worlds, locks, stars, top times and the hazards of the worlds.
+    public class MapTests
+    {
+        static EndlessDodge Play(Game game, int tutorialPages = 1)
+        {
+            game.Run("call MainMenuUI.TapToStart", "wait 1");
+            for (int i = 0; i < tutorialPages; i++) game.Run("call PopupUI.Continue", "wait 1");
+            var round = game.Get<EndlessDodge>();
+            Assert.True(round.gameStarted);
+            return round;
+        }
+
+        [Fact]
+        public void ThreeStarsUnlockTheNextWorldAndBestTimesAreKeptPerWorldAndForTheUniversalMode()
+        {
+            using var game = new Game();
+            var round = Play(game, 3);
+            for (int i = 0; i < 3; i++) round.AwardStar();
+            Assert.True(game.WaitUntil(() => round.isGameOver, 180));
+            float sunset = Mathf.Floor(round.timer);
+            game.Run("wait 12");
+            Assert.False(MapController.Instance.IsMapLocked(MapController.MAP_NAME.CITY));
+            Assert.Contains("GameOverMessageUnlocked", game.Screen());
+
+            game.Run("call EndlessDodge.RestartGameButton", "wait 1");
+            Assert.Equal(MapController.MAP_NAME.CITY, MapController.Instance.CurrentMap);
+            Assert.Contains("MainMenuUI/StartButton", game.Screen());
+            game.Run("call MainMenuUI.PreviousMap", "wait 1");
+            Assert.Contains("MainMenuUI/Stars/Star3 <star_on>", game.Screen());
+
+            PDSaveManager.isMapUniversalLocked = false;
+            game.Run("call MainMenuUI.PreviousMap", "wait 1");
+            Assert.True(PDSaveManager.IsPlayingEndless);
+            round = Play(game);
+            Assert.True(game.WaitUntil(() => round.isGameOver, 180));
+            float universal = Mathf.Floor(round.timer);
+            game.Run("wait 12");
+            Assert.Equal(universal, MapController.Instance.GetTopTime(MapController.MAP_NAME.UNDEFINED, true));
+            Assert.Equal(sunset, MapController.Instance.GetTopTime(MapController.MAP_NAME.SUNSET));
+        }
+
+        [Fact]
+        public void TheDesertSpikesHitACharacterWhoStaysThreeSecondsOnASquare()
+        {
+            using var game = new Game();
+            PDSaveManager.isMap2Locked = PDSaveManager.isMap3Locked = false;
+            game.Run("call MainMenuUI.NextMap", "wait 1", "call MainMenuUI.NextMap", "wait 1");
+            Assert.Equal(MapController.MAP_NAME.DESERT, MapController.Instance.CurrentMap);
+            var round = Play(game);
+            var spikes = game.Get<Spikes>().GetComponent<Animator>();
+            game.Run("wait 2", "key UpArrow", "wait 2");
+            Assert.DoesNotContain("spikes", spikes.Triggers);
+            game.Run("wait 1.2");
+            Assert.Contains("spikes", spikes.Triggers);
+            Assert.Equal(new Vector3(0, 195, 0), spikes.transform.position);
+            Assert.True(round.CharacterCurrentLives < 3);
+        }
+
+        [Fact]
+        public void ACityWallStopsAFireballFromItsSide()
+        {
+            using var game = new Game();
+            PDSaveManager.isMap2Locked = false;
+            game.Run("call MainMenuUI.NextMap", "wait 1");
+            var round = Play(game);
+            game.Run("key LeftArrow", "wait 0.5");
+            var wall = MapController.Instance.CityWalls.Single(w => w.StaySquare == new Vector2(1, 2));
+            Assert.True(wall.IsOn);
+            round.availableSpawners.Single(s => s.Side == Spawner.POSSIBLE_SIDES.LEFT && s.transform.position.y == 0).StartSpawn();
+            game.Run("wait 0.6");
+            var fireball = round.dodgers.Select(d => d.GetComponent<Fireball>()).Where(f => f.direction == Vector3.right && f.transform.position.y == 0).OrderBy(f => f.transform.position.x).First();
+            float lastX = fireball.transform.position.x;
+            Assert.True(game.WaitUntil(() => { if (round.dodgers.Contains(fireball.gameObject)) lastX = fireball.transform.position.x; return !round.dodgers.Contains(fireball.gameObject); }, 5));
+            Assert.True(lastX < -195 - 60);
+        }
+    }
+}
