@@ -77,9 +77,10 @@ namespace Player
             var (type, name) = Split(path);
             Component target = Find(type) ?? throw new ArgumentException("no " + type.Name + " in the scene");
             if (!target.gameObject.activeInHierarchy) { output.WriteLine(type.Name + " is not on screen: nothing called"); return; }
+            int given = arg == null ? 0 : 1;
             MethodInfo method = type.GetMethods(BindingFlags.Public | BindingFlags.Instance)
-                .FirstOrDefault(m => m.Name == name && m.GetParameters().Length == (arg == null ? 0 : 1)) ?? throw new MissingMemberException(type.Name + "." + name);
-            object[] args = arg == null ? null : new[] { Parse(arg, method.GetParameters()[0].ParameterType) };
+                .FirstOrDefault(m => m.Name == name && m.GetParameters().Count(p => !p.IsOptional) <= given && m.GetParameters().Length >= given) ?? throw new MissingMemberException(type.Name + "." + name);
+            object[] args = method.GetParameters().Select((p, i) => i < given ? Parse(arg, p.ParameterType) : p.DefaultValue).ToArray();
             try { method.Invoke(target, args); }
             catch (TargetInvocationException e) { Debug.LogException(e.InnerException); }
         }

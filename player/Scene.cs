@@ -417,21 +417,26 @@ namespace Player
                 return box;
             }).ToArray();
             button("ButtonLeft", store.transform, "<", true); button("ButtonRight", store.transform, ">", true); button("ButtonBack", store.transform, "back", true);
-            store.LimitedTimeOfferPopup = Obj("LimitedTimeOfferPopup", store.transform, false).transform;
-            store.LimitedTimeOfferPopupControllerFirstSelect = button("ButtonWatch", store.LimitedTimeOfferPopup, "watch", true).gameObject;
-            store.LimitedOffer_RewardedVideo_Avatar = Comp<Image>("Avatar", store.LimitedTimeOfferPopup);
-            var iap = Comp<StoreLimitedOfferPopup_IAP>("LimitedTimeOfferPopup_IAP", store.transform, false);
+            store.LimitedTimeOfferPopup = Obj("LimitedTimeOfferPopup", store.transform).transform;
+            Transform content = Popup(store.LimitedTimeOfferPopup.gameObject);
+            store.LimitedTimeOfferPopupControllerFirstSelect = button("ButtonWatch", content, "watch", true).gameObject;
+            button("ButtonCancel", content, "cancel", true);
+            store.LimitedOffer_RewardedVideo_Avatar = Comp<Image>("Avatar", content);
+            var iap = Comp<StoreLimitedOfferPopup_IAP>("LimitedTimeOfferPopup_IAP", store.transform);
             store.LimitedTimeOfferPopup_IAP = iap.transform;
-            store.LimitedTimeOfferPopupControllerFirstSelect_IAP = button("ButtonBuy", iap.transform, "buy", true).gameObject;
-            iap.OfferAvatares = Enumerable.Range(1, 3).Select(i => Comp<Image>("Avatar" + i, iap.transform)).ToArray();
-            iap.OfferNames = Enumerable.Range(1, 3).Select(i => label("Name" + i, iap.transform, "", true)).ToArray();
+            content = Popup(iap.gameObject);
+            store.LimitedTimeOfferPopupControllerFirstSelect_IAP = button("ButtonBuy", content, "buy", true).gameObject;
+            iap.OfferAvatares = Enumerable.Range(1, 3).Select(i => Comp<Image>("Avatar" + i, content)).ToArray();
+            iap.OfferNames = Enumerable.Range(1, 3).Select(i => label("Name" + i, content, "", true)).ToArray();
             iap.OfferStoreIds = new string[3];
-            iap.PurchaseCostText = label("PurchaseCostText", iap.transform, "", true);
+            iap.PurchaseCostText = label("PurchaseCostText", content, "", true);
 
-            var coins = Comp<StorePurchaseCoinsUI>("StorePurchaseCoinsUI", canvas, false);
+            var coins = Comp<StorePurchaseCoinsUI>("StorePurchaseCoinsUI", canvas);
             manager.PurchaseCoinsUI = coins;
-            for (int i = 1; i <= 5; i++) typeof(StorePurchaseCoinsUI).GetField("TextCostOption" + i).SetValue(coins, label("TextCostOption" + i, button("Option" + i, coins.transform, null, true).transform, "", true));
-            coins.DefaultGamepadSelection = button("FreeCoins", coins.transform, "free coins", true);
+            content = Popup(coins.gameObject);
+            for (int i = 1; i <= 5; i++) typeof(StorePurchaseCoinsUI).GetField("TextCostOption" + i).SetValue(coins, label("TextCostOption" + i, button("Option" + i, content, null, true).transform, "", true));
+            coins.DefaultGamepadSelection = button("FreeCoins", content, "free coins", true);
+            button("ButtonCancel", content, "cancel", true);
         }
 
         static void BuildPrizes(PixelDodgeManager manager, Transform canvas, Func<string, Transform, string, bool, Button> button, Func<string, Transform, string, bool, Text> label)
@@ -468,11 +473,12 @@ namespace Player
             gift.coinsText = label("coinsText", gift.CoinsPrize, "", true);
             gift.PrizeCoinsShow = Obj("PrizeCoinsShow", gift.transform, false, typeof(Animator)).transform;
             var show = new AnimationClip("show");
-            for (int i = 0; i < 5; i++) { Comp<CoinAnimation>("Coin" + i, gift.PrizeCoinsShow, false, typeof(Image)).OrderToRetrieve = i; show.Key(0.1f * i, "Coin" + i, true); }
+            for (int i = 0; i < 5; i++) { Comp<CoinAnimation>("Coin" + i, gift.PrizeCoinsShow, false, typeof(Image), typeof(Animator)).OrderToRetrieve = i; show.Key(0.1f * i, "Coin" + i, true); }
             Clips(gift.PrizeCoinsShow.gameObject, show);
-            gift.PopupAskPushNotification = Obj("PopupAskPushNotification", gift.transform, false).transform;
-            gift.PopupAskPushNotificationControllerDefault = button("ButtonYes", gift.PopupAskPushNotification, "yes", true);
-            button("ButtonNo", gift.PopupAskPushNotification, "no", true);
+            gift.PopupAskPushNotification = Obj("PopupAskPushNotification", gift.transform).transform;
+            Transform content = Popup(gift.PopupAskPushNotification.gameObject);
+            gift.PopupAskPushNotificationControllerDefault = button("ButtonYes", content, "yes", true);
+            button("ButtonNo", content, "no", true);
         }
 
         static void BuildSettings(PixelDodgeManager manager, Transform canvas, Func<string, Transform, string, bool, Button> button, Func<string, Transform, string, bool, Text> label)

@@ -1,0 +1,90 @@
+using System;
+using UnityEngine;
+using UnityEngine.Advertisements;
+using Xunit;
+
+namespace PixelDodgers.Tests
+{
+    // AdsController: rewarded videos on the Unity Ads stand-in, and what the game gives for them.
+    public class AdsTests
+    {
+        static EndlessDodge DieInARound(Game game)
+        {
+            game.Run("call MainMenuUI.TapToStart", "wait 1");
+            var round = game.Get<EndlessDodge>();
+            round.levelDifficulty.TimeBetweenSpawns = float.MaxValue;
+            game.Run("call PopupUI.Continue", "wait 1", "call PopupUI.Continue", "wait 1", "call PopupUI.Continue", "wait 3");
+            round.AwardLaser();
+            game.Run("wait 8");
+            return round;
+        }
+
+        [Fact]
+        public void AContinueVideoGoesOnWithOneHeartOnce()
+        {
+            using var game = new Game();
+            var round = DieInARound(game);
+            Assert.True(round.isGameOver);
+            game.Run("call EndlessDodge.ShowContinueVideo", "wait 3");
+            Assert.True(round.isGameOver);
+            game.Run("wait 3");
+            Assert.Equal(1, round.CharacterCurrentLives);
+            Assert.Contains("InGameUI/continueTimer", game.Screen());
+            game.Run("wait 3.5");
+            Assert.False(round.isGameOver);
+            Assert.False(round.canContinue);
+            Assert.Equal(1, EventTracker.VideosPlayedTotal);
+        }
+
+        [Fact]
+        public void EarnCoinsVideoOpensAVideoGiftAndItsCoinsCanBeTripled()
+        {
+            using var game = new Game();
+            DieInARound(game);
+            game.Run("call BannerSystem.ShowVideoEarnCoins", "wait 6");
+            var gift = game.Get<GiftBoxUI>();
+            Assert.True(gift.gameObject.activeInHierarchy);
+            Assert.Equal(GiftBoxUI.GIFT_TYPE.VIDEO, gift.Source);
+            int coins = PDSaveManager.Coins;
+            game.Run("call GiftBoxUI.OpenBox", "wait 1");
+            int prize = PDSaveManager.Coins - coins;
+            Assert.InRange(prize, 40, 99);
+            Assert.Contains("GiftBoxUI/doubleGiftButton", game.Screen());
+            game.Run("call GiftBoxUI.DuplicateGift", "wait 6");
+            Assert.Equal(coins + 3 * prize, PDSaveManager.Coins);
+            Assert.Equal(1, EventTracker.VideosPlayedForCoins);
+            Assert.Equal(1, EventTracker.VideosPlayedForDoubleCoinFreeGift);
+            Assert.DoesNotContain("GiftBoxUI/doubleGiftButton", game.Screen());
+        }
+
+        [Fact]
+        public void TheLimitedTimeOfferUpgradesTheCharacterForTenMinutes()
+        {
+            using var game = new Game();
+            game.Run("call PixelDodgeManager.ShowStore", "wait 1", "call StoreUINew.PlayLimitedTimeOffer", "wait 6");
+            Assert.Equal(5, PowerupsController.Instance.GetPowerupsPurchasedCount(CharacterControl.CHARACTERS.JERRY));
+            Assert.False(PixelDodgeManager.Instance.Check30MinBenefitsEnded());
+            PlayerPrefs.SetString("LIMITED_OFFER_30MIN_RUNNING_TIME_START", DateTime.Now.AddMinutes(-11).Ticks.ToString());
+            Assert.True(PixelDodgeManager.Instance.Check30MinBenefitsEnded());
+            Assert.Equal(0, PowerupsController.Instance.GetPowerupsPurchasedCount(CharacterControl.CHARACTERS.JERRY));
+        }
+
+        [Fact]
+        public void WithNoVideoReadyNoVideoIsOffered()
+        {
+            using var game = new Game();
+            Advertisement.SetReadyForTests(false);
+            PDSaveManager.giftsAwarded = 1;
+            var round = DieInARound(game);
+            Assert.False(AdsController.Instance.IsAdAvailable());
+            string screen = game.Screen();
+            Assert.DoesNotContain("BannerTopContinue", screen);
+            Assert.DoesNotContain("BannerTopEarnCoins", screen);
+            game.Run("call EndlessDodge.ShowContinueVideo", "wait 7");
+            Assert.True(round.isGameOver);
+            PixelDodgeManager.Instance.ShowVideoGift();
+            game.Run("call GiftBoxUI.OpenBox", "wait 1");
+            Assert.DoesNotContain("GiftBoxUI/doubleGiftButton", game.Screen());
+        }
+    }
+}
