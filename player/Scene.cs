@@ -451,7 +451,7 @@ namespace Player
             prize.BtnBack = button("BtnBack", prize.transform, "back", true).transform;
             prize.Ball4 = Obj("Ball4", prize.transform, false, typeof(Image), typeof(WinAPrizeBallDown)).transform;
             Clips(prize.Ball4.gameObject, new AnimationClip("down").Event(1f, "TriggerBallJump")).defaultClip = "down";
-            prize.Ball4Open = Obj("Ball4Open", prize.transform, false, typeof(Image), typeof(WinAPrizeBallJump)).transform;
+            prize.Ball4Open = Obj("Ball4Open", prize.transform, true, typeof(Image), typeof(WinAPrizeBallJump)).transform;
             Clips(prize.Ball4Open.gameObject, new AnimationClip("explode").Event(1f, "TriggerWinScreen"));
             prize.BgPrize = Obj("BgPrize", prize.transform, false).transform;
             prize.PrizedAvatarContainer = Obj("PrizedAvatarContainer", prize.transform, false).transform;

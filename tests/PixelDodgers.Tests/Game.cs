@@ -58,6 +58,7 @@ namespace PixelDodgers.Tests
         }
 
         public string Screen() => Run("show");
+        public string Output => output.ToString();
 
         /// <summary>Runs game time until the condition holds; false when it does not within the time given.</summary>
         public bool WaitUntil(Func<bool> condition, float seconds)

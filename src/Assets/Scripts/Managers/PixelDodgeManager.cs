@@ -186,7 +186,8 @@ public class PixelDodgeManager : MonoBehaviour
 	void ShowWinPrizeDelayed()
 	{
 		//GameOver - Activamos la UI de WinPrize y desactivar la GameOver y la banner bottom de WAP
-		BannerSystem.Instance.BannerBottomWinAPrice.SetActive(false);
+		if (BannerSystem.Instance != null)
+			BannerSystem.Instance.BannerBottomWinAPrice.SetActive(false);
 		UIWinAPrize.gameObject.SetActive (true);
 
 		MapController.HidePlatform();
