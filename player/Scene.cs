@@ -301,8 +301,16 @@ namespace Player
             menu.FacebookLeader = Obj("FacebookLeader", menu.transform, false).transform;
             menu.FacebookLeaderAvatar = Comp<Image>("FacebookLeaderAvatar", menu.FacebookLeader);
             var menuTexts = new List<GameObject> { start.GetComponentInChildren<Text>().gameObject, menu.LockedMessage.gameObject };
-            foreach (var name in new[] { "Previous", "Next", "Store", "Settings", "Achievements", "Leaderboard" })
-                menuTexts.Add(ButtonObj(name + "Button", menu.transform, name.ToLower()).GetComponentInChildren<Text>().gameObject);
+            var menuButtons = new[] { "Previous", "Next", "Store", "Settings", "Achievements", "Leaderboard" }.Select(name => ButtonObj(name + "Button", menu.transform, name.ToLower())).ToArray();
+            menuTexts.AddRange(menuButtons.Select(b => b.GetComponentInChildren<Text>().gameObject));
+            // A controller goes through them by explicit neighbours; the failsafe steps past one that is not on screen
+            var (previous, next) = (menuButtons[0], menuButtons[1]);
+            Placed(previous, -250, 0); Placed(next, 250, 0);
+            for (int i = 2; i < menuButtons.Length; i++) Placed(menuButtons[i], -375 + 250 * (i - 2), -300);
+            previous.navigation = new Navigation { mode = Navigation.Mode.Explicit, selectOnRight = start, selectOnDown = menuButtons[2] };
+            next.navigation = new Navigation { mode = Navigation.Mode.Explicit, selectOnLeft = start, selectOnDown = menuButtons[3] };
+            start.navigation = new Navigation { mode = Navigation.Mode.Explicit, selectOnLeft = previous, selectOnRight = next, selectOnDown = menuButtons[3] };
+            foreach (Button b in menuButtons.Append(start)) b.gameObject.AddComponent<GamepadNavigationFailsafe>();
             locale.ObjectsToTranslate = menuTexts;
             manager.MenuUI = menu;
             manager.DefaultGamepadSelectionMain = start;

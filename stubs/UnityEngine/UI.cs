@@ -99,9 +99,10 @@ namespace UnityEngine.UI
 
         public Selectable FindSelectable(Vector3 dir)
         {
-            Vector3 from = transform.position;
-            return allSelectables.Where(s => s != this && Dot(s.transform.position - from, dir) > 0)
-                .OrderBy(s => Vector3.Distance(s.transform.position, from)).FirstOrDefault();
+            // Unity's rule: the best aligned and nearest, scored by dot(direction, offset) / offset's squared length
+            Vector3 from = transform.position, d = dir.normalized;
+            return allSelectables.Where(s => s != this && Dot(s.transform.position - from, d) > 0)
+                .OrderByDescending(s => Dot(s.transform.position - from, d) / Dot(s.transform.position - from, s.transform.position - from)).FirstOrDefault();
         }
         static float Dot(Vector3 a, Vector3 b) => a.x * b.x + a.y * b.y;
 

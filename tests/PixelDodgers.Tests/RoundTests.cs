@@ -1,5 +1,6 @@
 using System.Linq;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using Xunit;
 
 namespace PixelDodgers.Tests
@@ -71,6 +72,15 @@ namespace PixelDodgers.Tests
             using var game = new Game();
             game.Run("pad on", "wait 5.5");
             Assert.True(CoreServices.Instance.HasController());
+            Assert.NotNull(EventSystem.current.currentSelectedGameObject);
+
+            // On a locked world the start button is gone: the failsafe moves past it
+            game.Run("call MainMenuUI.NextMap", "wait 1");
+            EventSystem.current.SetSelectedGameObject(GameObject.Find("NextButton"));
+            game.Run("axis Horizontal -1", "wait 0.2", "axis Horizontal 0", "wait 0.2");
+            Assert.Equal("PreviousButton", EventSystem.current.currentSelectedGameObject.name);
+            game.Run("call MainMenuUI.PreviousMap", "wait 1");
+
             var round = StartRound(game);
             game.Run("axis Vertical 1", "wait 0.5", "axis Vertical 0", "wait 0.5");
             Assert.Equal(new Vector2(2, 1), round.currentSquare);
