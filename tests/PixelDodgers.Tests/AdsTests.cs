@@ -8,22 +8,11 @@ namespace PixelDodgers.Tests
     // AdsController: rewarded videos on the Unity Ads stand-in, and what the game gives for them.
     public class AdsTests
     {
-        static EndlessDodge DieInARound(Game game)
-        {
-            game.Run("call MainMenuUI.TapToStart", "wait 1");
-            var round = game.Get<EndlessDodge>();
-            round.levelDifficulty.TimeBetweenSpawns = float.MaxValue;
-            game.Run("call PopupUI.Continue", "wait 1", "call PopupUI.Continue", "wait 1", "call PopupUI.Continue", "wait 3");
-            round.AwardLaser();
-            game.Run("wait 8");
-            return round;
-        }
-
         [Fact]
         public void AContinueVideoGoesOnWithOneHeartOnce()
         {
             using var game = new Game();
-            var round = DieInARound(game);
+            var round = game.Die();
             Assert.True(round.isGameOver);
             game.Run("call EndlessDodge.ShowContinueVideo", "wait 3");
             Assert.True(round.isGameOver);
@@ -40,7 +29,7 @@ namespace PixelDodgers.Tests
         public void EarnCoinsVideoOpensAVideoGiftAndItsCoinsCanBeTripled()
         {
             using var game = new Game();
-            DieInARound(game);
+            game.Die();
             game.Run("call BannerSystem.ShowVideoEarnCoins", "wait 6");
             var gift = game.Get<GiftBoxUI>();
             Assert.True(gift.gameObject.activeInHierarchy);
@@ -75,7 +64,7 @@ namespace PixelDodgers.Tests
             using var game = new Game();
             Advertisement.SetReadyForTests(false);
             PDSaveManager.giftsAwarded = 1;
-            var round = DieInARound(game);
+            var round = game.Die();
             Assert.False(AdsController.Instance.IsAdAvailable());
             string screen = game.Screen();
             Assert.DoesNotContain("BannerTopContinue", screen);

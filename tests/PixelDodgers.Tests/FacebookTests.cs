@@ -50,11 +50,7 @@ namespace PixelDodgers.Tests
             game.Run("call PixelDodgeManager.HideSettings", "wait 1", "call MainMenuUI.NextMap", "wait 1", "call MainMenuUI.PreviousMap", "wait 1");
             Assert.Contains("MainMenuUI/FacebookLeader/FacebookLeaderAvatar", game.Screen());
 
-            game.Run("call MainMenuUI.TapToStart", "wait 1");
-            game.Get<EndlessDodge>().levelDifficulty.TimeBetweenSpawns = float.MaxValue;
-            game.Run("call PopupUI.Continue", "wait 1", "call PopupUI.Continue", "wait 1", "call PopupUI.Continue", "wait 1");
-            game.Get<EndlessDodge>().AwardLaser();
-            game.Run("wait 8");
+            game.Die();
             BannerSystem.Instance.BannerBottomFacebook.gameObject.SetActive(true);
             string screen = game.Screen();
             Assert.Contains("FriendBox2/Name \"Bob Friend\"", screen);

@@ -58,6 +58,27 @@ namespace PixelDodgers.Tests
         }
 
         public string Screen() => Run("show");
+
+        /// <summary>Taps to start on the menu's world and passes its tutorial's pages. A calm round has no fireballs,
+        /// so that the character lives as long as the test needs.</summary>
+        public EndlessDodge Play(int tutorialPages = 3, bool calm = false)
+        {
+            Run("call MainMenuUI.TapToStart", "wait 1");
+            var round = Get<EndlessDodge>();
+            if (calm) round.levelDifficulty.TimeBetweenSpawns = float.MaxValue;
+            for (int i = 0; i < tutorialPages; i++) Run("call PopupUI.Continue", "wait 1");
+            Assert.True(round.gameStarted);
+            return round;
+        }
+
+        /// <summary>A calm round on the menu's world that the space laser ends; the game over screen is up.</summary>
+        public EndlessDodge Die(int tutorialPages = 3)
+        {
+            var round = Play(tutorialPages, true);
+            round.AwardLaser();
+            Run("wait 8");
+            return round;
+        }
         public string Output => output.ToString();
 
         /// <summary>Runs game time until the condition holds; false when it does not within the time given.</summary>

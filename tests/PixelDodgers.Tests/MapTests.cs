@@ -7,20 +7,11 @@ namespace PixelDodgers.Tests
     // MapController: worlds, locks, stars, top times and the hazards of the worlds.
     public class MapTests
     {
-        static EndlessDodge Play(Game game, int tutorialPages = 1)
-        {
-            game.Run("call MainMenuUI.TapToStart", "wait 1");
-            for (int i = 0; i < tutorialPages; i++) game.Run("call PopupUI.Continue", "wait 1");
-            var round = game.Get<EndlessDodge>();
-            Assert.True(round.gameStarted);
-            return round;
-        }
-
         [Fact]
         public void ThreeStarsUnlockTheNextWorldAndBestTimesAreKeptPerWorldAndForTheUniversalMode()
         {
             using var game = new Game();
-            var round = Play(game, 3);
+            var round = game.Play();
             for (int i = 0; i < 3; i++) round.AwardStar();
             Assert.True(game.WaitUntil(() => round.isGameOver, 180));
             float sunset = Mathf.Floor(round.timer);
@@ -37,7 +28,7 @@ namespace PixelDodgers.Tests
             PDSaveManager.isMapUniversalLocked = false;
             game.Run("call MainMenuUI.PreviousMap", "wait 1");
             Assert.True(PDSaveManager.IsPlayingEndless);
-            round = Play(game);
+            round = game.Play(1);
             Assert.True(game.WaitUntil(() => round.isGameOver, 180));
             float universal = Mathf.Floor(round.timer);
             game.Run("wait 12");
@@ -52,7 +43,7 @@ namespace PixelDodgers.Tests
             PDSaveManager.isMap2Locked = PDSaveManager.isMap3Locked = false;
             game.Run("call MainMenuUI.NextMap", "wait 1", "call MainMenuUI.NextMap", "wait 1");
             Assert.Equal(MapController.MAP_NAME.DESERT, MapController.Instance.CurrentMap);
-            var round = Play(game);
+            var round = game.Play(1);
             var spikes = game.Get<Spikes>().GetComponent<Animator>();
             game.Run("wait 2", "key UpArrow", "wait 2");
             Assert.DoesNotContain("spikes", spikes.Triggers);
@@ -68,7 +59,7 @@ namespace PixelDodgers.Tests
             using var game = new Game();
             PDSaveManager.isMap2Locked = false;
             game.Run("call MainMenuUI.NextMap", "wait 1");
-            var round = Play(game);
+            var round = game.Play(1);
             game.Run("key LeftArrow", "wait 0.5");
             var wall = MapController.Instance.CityWalls.Single(w => w.StaySquare == new Vector2(1, 2));
             Assert.True(wall.IsOn);

@@ -9,16 +9,6 @@ namespace PixelDodgers.Tests
     {
         static readonly Vector3 OffBoard = new Vector3(2000, 2000, 0);
 
-        // A round with no fireballs, so that the character lives as long as the test needs
-        static EndlessDodge Play(Game game, int tutorialPages)
-        {
-            game.Run("call MainMenuUI.TapToStart", "wait 1");
-            var round = game.Get<EndlessDodge>();
-            round.levelDifficulty.TimeBetweenSpawns = float.MaxValue;
-            for (int i = 0; i < tutorialPages; i++) game.Run("call PopupUI.Continue", "wait 1");
-            return round;
-        }
-
         static Vector2 SquareOf(Vector3 position) => new Vector2(Mathf.Round(position.x / 195) + 2, Mathf.Round(-position.y / 195) + 2);
 
         static void MoveTo(Game game, EndlessDodge round, Vector2 square)
@@ -33,7 +23,7 @@ namespace PixelDodgers.Tests
         public void AStarIsPutOutAtFifteenSecondsAndWonWhenSteppedOn()
         {
             using var game = new Game();
-            var round = Play(game, 3);
+            var round = game.Play(3, true);
             var star = Pickup(LandObject.LAND_OBJECT_TYPE.STAR);
             game.Run("wait 13");
             Assert.Equal(OffBoard, star.transform.position);
@@ -48,7 +38,7 @@ namespace PixelDodgers.Tests
         public void PickupsReachTheirEffects()
         {
             using var game = new Game();
-            var round = Play(game, 3);
+            var round = game.Play(3, true);
             void StepOn(LandObject.LAND_OBJECT_TYPE type)
             {
                 Vector2 next = round.currentSquare.x == 1 ? new Vector2(2, 2) : new Vector2(1, 2);
@@ -83,7 +73,7 @@ namespace PixelDodgers.Tests
         public void APickupBlinksThenGoesWhenNotTaken()
         {
             using var game = new Game();
-            Play(game, 3);
+            game.Play(3, true);
             LandObject pickup = null;
             Assert.True(game.WaitUntil(() => (pickup = PickupsManager.Instance.LandObjects.FirstOrDefault(l => l.Type != LandObject.LAND_OBJECT_TYPE.STAR && l.transform.position != OffBoard)) != null, 10));
             game.Run("wait 4.5");
@@ -100,7 +90,7 @@ namespace PixelDodgers.Tests
             PDSaveManager.isMap2Locked = PDSaveManager.isMap3Locked = PDSaveManager.isMap4Locked = false;
             for (int i = 0; i < 3; i++) game.Run("call MainMenuUI.NextMap", "wait 1");
             Assert.Equal(MapController.MAP_NAME.FOREST, MapController.Instance.CurrentMap);
-            var round = Play(game, 1);
+            var round = game.Play(1, true);
             Assert.True(game.WaitUntil(() => PickupsManager.Instance.IsForestLavaOpen, 10));
             MoveTo(game, round, PickupsManager.Instance.currentSquareForestLavaOpen);
             Assert.True(round.isGameOver);
@@ -110,7 +100,7 @@ namespace PixelDodgers.Tests
         public void ThePortalWarpsToAnotherWorldInTheUniversalModeOnly()
         {
             using var game = new Game();
-            var round = Play(game, 3);
+            var round = game.Play(3, true);
             game.Run("wait 25");
             Assert.False(PickupsManager.Instance.Portal.gameObject.activeSelf);
 
@@ -119,7 +109,7 @@ namespace PixelDodgers.Tests
             PDSaveManager.SaveData();
             game.Restart();
             Assert.Equal(MapController.MAP_NAME.SPACE, MapController.Instance.CurrentMap);
-            round = Play(game, 1);
+            round = game.Play(1, true);
             round.gotStar = true; // kept safe from the space laser meanwhile
             var portal = PickupsManager.Instance.Portal;
             Assert.True(game.WaitUntil(() => portal.gameObject.activeSelf, 25));
@@ -134,7 +124,7 @@ namespace PixelDodgers.Tests
         public void CharmerMakesAGoodPickupStayLonger()
         {
             using var game = new Game();
-            Play(game, 3);
+            game.Play(3, true);
             PowerupsController.Instance.PowerupsForCurrentCharacter.Add(PowerupsController.POWERUPS.CHARMER);
             var good = new[] { LandObject.LAND_OBJECT_TYPE.HEART, LandObject.LAND_OBJECT_TYPE.GOLD_SHROOM, LandObject.LAND_OBJECT_TYPE.SHIELD, LandObject.LAND_OBJECT_TYPE.CHEST, LandObject.LAND_OBJECT_TYPE.BOOST };
             LandObject pickup = null;

@@ -13,9 +13,8 @@ namespace PixelDodgers.Tests
             game.Run("call MainMenuUI.TapToStart", "wait 1");
             Assert.Contains("PopupUI/Content/TUTORIAL_SWIPE", game.Screen());
             game.Run("call PopupUI.Continue", "wait 1", "call PopupUI.Continue", "wait 1", "call PopupUI.Continue", "wait 1");
-            var round = game.Get<EndlessDodge>();
-            Assert.True(round.gameStarted);
-            return round;
+            Assert.True(game.Get<EndlessDodge>().gameStarted);
+            return game.Get<EndlessDodge>();
         }
 
         [Fact]
@@ -81,7 +80,7 @@ namespace PixelDodgers.Tests
             Assert.Equal("PreviousButton", EventSystem.current.currentSelectedGameObject.name);
             game.Run("call MainMenuUI.PreviousMap", "wait 1");
 
-            var round = StartRound(game);
+            var round = game.Play();
             game.Run("axis Vertical 1", "wait 0.5", "axis Vertical 0", "wait 0.5");
             Assert.Equal(new Vector2(2, 1), round.currentSquare);
         }
@@ -90,7 +89,7 @@ namespace PixelDodgers.Tests
         public void AFrozenCharacterDoesNotMove()
         {
             using var game = new Game();
-            var round = StartRound(game);
+            var round = game.Play();
             round.AwardCold();
             game.Run("key RightArrow", "wait 1");
             Assert.Equal(new Vector2(2, 2), round.currentSquare);

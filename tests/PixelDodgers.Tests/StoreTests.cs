@@ -100,11 +100,8 @@ namespace PixelDodgers.Tests
             using var game = new Game();
             Assert.True(PixelDodgeManager.Instance.isGiftAvailable() == false);
             PDSaveManager.dateLastFreeGift = DateTime.Now.AddDays(-2);
-            game.Run("call MainMenuUI.TapToStart", "wait 1");
-            game.Get<EndlessDodge>().levelDifficulty.TimeBetweenSpawns = float.MaxValue;
-            game.Run("call PopupUI.Continue", "wait 1", "call PopupUI.Continue", "wait 1", "call PopupUI.Continue", "wait 1");
-            game.Get<EndlessDodge>().AwardLaser();
-            game.Run("wait 8", "call PixelDodgeUI.ContinueFromGameOverMessage", "wait 1");
+            game.Die();
+            game.Run("call PixelDodgeUI.ContinueFromGameOverMessage", "wait 1");
             Assert.Contains("BannerMiddleGift", game.Screen());
             game.Run("call BannerSystem.BannerFreeGiftClick", "wait 1", "call GiftBoxUI.OpenBox", "wait 1");
             Assert.InRange(PDSaveManager.Coins, 40, 99);
@@ -122,10 +119,7 @@ namespace PixelDodgers.Tests
             PDSaveManager.giftsAwarded = 1;
             var mission = MissionManager.Instance.CurrentMission;
             Assert.Equal(MissionV2.MISSION_TYPE.COINS, mission.MissionType);
-            game.Run("call MainMenuUI.TapToStart", "wait 1");
-            var round = game.Get<EndlessDodge>();
-            round.levelDifficulty.TimeBetweenSpawns = float.MaxValue;
-            game.Run("call PopupUI.Continue", "wait 1", "call PopupUI.Continue", "wait 1", "call PopupUI.Continue", "wait 1");
+            var round = game.Play(3, true);
             for (int i = 0; i < mission.MissionGold; i++) round.AwardCoin(1);
             game.Run("wait 1");
             Assert.Equal(mission.MissionGold, PDSaveManager.currentMissionGoldCount);
