@@ -122,7 +122,7 @@ namespace Player
                     string p = path + "/" + child.name;
                     string line = p.Substring(1);
                     if (child.GetComponent<Text>() is Text text && text.enabled) line += " \"" + text.text + "\"";
-                    if (child.GetComponent<Image>() is Image image && image.enabled && image.sprite != null) line += " <" + image.sprite.name + ">";
+                    if (child.GetComponent<Image>() is Image image && image.enabled && !string.IsNullOrEmpty(image.sprite?.name)) line += " <" + image.sprite.name + ">";
                     if (child.GetComponent<Button>() != null) line += " [button]";
                     output.WriteLine(line);
                     Walk(child, p);

@@ -57,6 +57,14 @@ namespace PixelDodgers.Tests
             Assert.Equal(25, PDSaveManager.Coins);
             Assert.Contains("StorePurchaseCoinsUI/Content", game.Screen());
             Assert.Equal(2, PowerupsController.Instance.GetPowerupsPurchasedCount(CharacterControl.CHARACTERS.JERRY));
+
+            // The fifth slot: the full-upgrade share image and its popup
+            PDSaveManager.Coins = 2725;
+            game.Run("call StorePurchaseCoinsUI.Cancel", "wait 1", "call StoreUINew.PurchasePowerup 3", "call StoreUINew.PurchasePowerup 4", "call StoreUINew.PurchasePowerup 5", "wait 1");
+            Assert.Equal(0, PDSaveManager.Coins);
+            Assert.Contains("PopupShare/Content", game.Screen());
+            Assert.Contains("(exists)", game.Run("call PopupShare.Share", "wait 1"));
+            Assert.True(File.Exists(Path.Combine(game.Data, "share", "PixelDodgersShare2.png")));
         }
 
         [Fact]
