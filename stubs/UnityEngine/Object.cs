@@ -260,7 +260,7 @@ namespace UnityEngine
         public static void print(object message) => Debug.Log(message);
         internal override void EngineAwake() => Engine.Call(this, "Awake");
         internal override void EngineEnable() => Engine.Call(this, "OnEnable");
-        internal override void EngineDisable() { Engine.Call(this, "OnDisable"); Engine.StopCoroutines(this); }
+        internal override void EngineDisable() { Engine.Call(this, "OnDisable"); if (!gameObject.activeInHierarchy) Engine.StopCoroutines(this); }
         internal override void EngineDestroy() => Engine.Call(this, "OnDestroy");
         public void Invoke(string method, float time) => Engine.AddInvoke(this, method, time, -1);
         public void InvokeRepeating(string method, float time, float repeat) => Engine.AddInvoke(this, method, time, repeat);
