@@ -18,6 +18,8 @@ namespace PixelDodgers.Tests
             game.Run("wait 12");
             Assert.False(MapController.Instance.IsMapLocked(MapController.MAP_NAME.CITY));
             Assert.Contains("GameOverMessageUnlocked", game.Screen());
+            Assert.Contains(Achievements.ThreeMaries, GooglePlayGames.PlayGamesPlatform.Instance.Load().Achievements);
+            Assert.Contains(Achievements.ThreeMaries, game.Run("call PixelDodgeManager.ShowAchievements", "wait 1"));
 
             game.Run("call EndlessDodge.RestartGameButton", "wait 1");
             Assert.Equal(MapController.MAP_NAME.CITY, MapController.Instance.CurrentMap);
