@@ -118,6 +118,14 @@ namespace PixelDodgers.Tests
             Assert.Contains("GiftTimeText \"free gift in", game.Screen());
             Assert.False(PixelDodgeManager.Instance.isGiftAvailable());
             Assert.Equal(3, PixelDodgeManager.Instance.GetNextGiftTime());
+
+            // The second gift, three minutes on: 40 coins, and the next one's notification
+            PDSaveManager.dateLastFreeGift = DateTime.Now.AddMinutes(-4);
+            Assert.True(PixelDodgeManager.Instance.isGiftAvailable());
+            int coins = PDSaveManager.Coins;
+            string log = game.Run("call BannerSystem.BannerFreeGiftClick", "wait 1", "call GiftBoxUI.OpenBox", "wait 1");
+            Assert.Equal(coins + 40, PDSaveManager.Coins);
+            Assert.Contains("ONESIGNAL notification send_after", log);
         }
 
         [Fact]
