@@ -83,6 +83,11 @@ namespace PixelDodgers.Tests
             Assert.Contains("PopupShare/Content", game.Screen());
             game.Run("call StorePurchaseCoinsUI.PurchaseOption 2", "wait 1");
             Assert.Equal(1000, PDSaveManager.Coins);
+            var offer = game.Get<StoreLimitedOfferPopup_IAP>();
+            Assert.True(offer.Roll());
+            game.Run("call StoreUINew.PurchaseLimitedTimeOffer_IAP", "wait 1");
+            foreach (string id in offer.OfferStoreIds)
+                Assert.True(CharacterControl.Instance.IsCharacterUNLocked(PurchaseManager.Instance.IsProductIdValidCharacter(id)));
             game.Get<SettingsButtonRestore>().RestorePurchases();
             Assert.Contains("Not supported on this platform. Current = Android", game.Output);
         }
