@@ -72,5 +72,30 @@ namespace PixelDodgers.Tests
             Assert.True(game.WaitUntil(() => { if (round.dodgers.Contains(fireball.gameObject)) lastX = fireball.transform.position.x; return !round.dodgers.Contains(fireball.gameObject); }, 5));
             Assert.True(lastX < -195 - 60);
         }
+        [Fact]
+        public void WorldIdsLocksAndTopTimesFollowTheModeRules()
+        {
+            using var game = new Game();
+            Assert.Equal(MapController.MAP_NAME.UNDEFINED, MapController.GetMapName(0));
+            Assert.Equal(MapController.MAP_NAME.UNDEFINED, MapController.GetMapName(11));
+            Assert.Equal(MapController.MAP_NAME.CITY, MapController.GetMapToUnlock(MapController.MAP_NAME.SUNSET));
+            Assert.Equal(MapController.MAP_NAME.UNDEFINED, MapController.GetMapToUnlock(MapController.MAP_NAME.ABYSS));
+            var maps = MapController.Instance;
+            Assert.False(maps.IsMapLocked(MapController.MAP_NAME.SUNSET));
+            Assert.True(maps.IsMapLocked(MapController.MAP_NAME.SUNSET, true));
+            MapController.MarkMapAsUnlocked(MapController.MAP_NAME.UNDEFINED);
+            Assert.False(maps.IsMapLocked(MapController.MAP_NAME.UNDEFINED));
+            Assert.True(maps.IsMapLocked(MapController.MAP_NAME.ABYSS));
+
+            PDSaveManager.topTimeMapSunset = 10;
+            PDSaveManager.topTimeMapUniversal = 20;
+            Assert.Equal(10, maps.GetTopTime(MapController.MAP_NAME.UNDEFINED));
+            PDSaveManager.IsPlayingEndless = true;
+            Assert.Equal(20, maps.GetTopTime(MapController.MAP_NAME.UNDEFINED));
+            Assert.Equal(10, maps.GetTopTime(MapController.MAP_NAME.SUNSET));
+            maps.SaveTopTime(30);
+            Assert.Equal(30, PDSaveManager.topTimeMapUniversal);
+            Assert.Equal(10, PDSaveManager.topTimeMapSunset);
+        }
     }
 }

@@ -91,5 +91,16 @@ namespace PixelDodgers.Tests
             string png = Directory.GetFiles(game.Data, "screen_512x512_*.png").Single();
             Assert.Equal(new byte[] { 137, 80, 78, 71 }, File.ReadAllBytes(png).Take(4));
         }
+        [Fact]
+        public void ThePlayerRefusesWhatItCannotDoInOneLineAndGoesOn()
+        {
+            using var game = new Game();
+            Assert.StartsWith("unknown command: jump", game.Run("jump"));
+            Assert.StartsWith("error:", game.Run("wait soon"));
+            Assert.StartsWith("error:", game.Run("call NoSuchType.Go"));
+            Assert.StartsWith("error:", game.Run("inspect MapController.NoSuchMember"));
+            Assert.Equal("StoreUINew is not on screen: nothing called", game.Run("call StoreUINew.Play").Trim());
+            Assert.Equal("SUNSET", game.Inspect("MapController.CurrentMap"));
+        }
     }
 }
