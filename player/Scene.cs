@@ -226,7 +226,7 @@ namespace Player
             }).ToArray();
 
             Transform jungle = World(MapController.MAP_NAME.JUNGLE);
-            var rain = Comp<Rain>("Rain", jungle, false);
+            var rain = maps.JungleRain = Comp<Rain>("Rain", jungle, false);
             rain.Drops = Enumerable.Range(0, 3).Select(i => Placed(Comp<Drop>("Drop" + i, rain.transform, false, typeof(SpriteRenderer)), -200 + 200 * i, 1100)).ToArray();
             rain.Splashes = Enumerable.Range(0, 3).Select(i => Comp<RainSplash>("Splash" + i, rain.transform, false, typeof(SpriteRenderer), typeof(Animator))).ToArray();
             rain.Clouds = Comp<SpriteRenderer>("Clouds", rain.transform);

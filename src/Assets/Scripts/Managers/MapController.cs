@@ -21,6 +21,7 @@ public class MapController : MonoBehaviour
 	public CityWall[] CityWalls;
 	public TempleWalls TempleWallControl;
 	public Animator StadiumFireworks;
+	public Rain JungleRain;
 
 	void Awake()
 	{
@@ -145,6 +146,10 @@ public class MapController : MonoBehaviour
 			Maps[i].gameObject.SetActive(i == GetMapId(map) - 1);
 		}
 		CurrentPlatform = Platforms[GetMapId(map) - 1];
+		if (map == MAP_NAME.JUNGLE)
+		{
+			JungleRain.MakeRain();
+		}
 	}
 
 	public void HidePlatform()
