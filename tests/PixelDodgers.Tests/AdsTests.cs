@@ -26,7 +26,7 @@ namespace PixelDodgers.Tests
         }
 
         [Fact]
-        public void EarnCoinsVideoOpensAVideoGiftAndItsCoinsCanBeTripled()
+        public void AnEarnCoinsVideoOpensAVideoGift()
         {
             using var game = new Game();
             game.Die();
@@ -34,14 +34,21 @@ namespace PixelDodgers.Tests
             var gift = game.Get<GiftBoxUI>();
             Assert.True(gift.gameObject.activeInHierarchy);
             Assert.Equal(GiftBoxUI.GIFT_TYPE.VIDEO, gift.Source);
+            Assert.Equal(1, EventTracker.VideosPlayedForCoins);
+        }
+
+        [Fact]
+        public void AVideoTriplesAGift()
+        {
+            using var game = new Game();
+            game.Die();
             int coins = PDSaveManager.Coins;
-            game.Run("call GiftBoxUI.OpenBox", "wait 1");
+            game.Run("call BannerSystem.BannerFreeGiftClick", "wait 1", "call GiftBoxUI.OpenBox", "wait 1");
             int prize = PDSaveManager.Coins - coins;
             Assert.InRange(prize, 40, 99);
             Assert.Contains("GiftBoxUI/doubleGiftButton", game.Screen());
             game.Run("call GiftBoxUI.DuplicateGift", "wait 6");
             Assert.Equal(coins + 3 * prize, PDSaveManager.Coins);
-            Assert.Equal(1, EventTracker.VideosPlayedForCoins);
             Assert.Equal(1, EventTracker.VideosPlayedForDoubleCoinFreeGift);
             Assert.DoesNotContain("GiftBoxUI/doubleGiftButton", game.Screen());
         }
