@@ -39,7 +39,7 @@ namespace UnityEngine
         internal static void Register(GameObject g) => objects.Add(g);
         /// <summary>Every component of that type in the scene, on screen or not.</summary>
         public static IEnumerable<Component> SceneComponents(Type type) => SceneObjects().SelectMany(g => g.components).Where(c => type.IsInstanceOfType(c) && !c.destroyed).ToList();
-        internal static IEnumerable<GameObject> SceneObjects() => objects.Where(g => !g.destroyed && !g.transform.root.gameObject.prefab);
+        internal static IEnumerable<GameObject> SceneObjects() => objects.Where(g => !g.destroyed && !IsPrefab(g));
 
         /// <summary>Marks a builder's template: not part of the scene, it gets no message; its clones do.</summary>
         public static GameObject MakePrefab(GameObject g) { g.prefab = true; return g; }
@@ -116,7 +116,7 @@ namespace UnityEngine
         {
             GameObject source = original as GameObject ?? ((Component)original).gameObject;
             var map = new Dictionary<Object, Object>();
-            GameObject clone = CloneTree(source, map, parent == null);
+            GameObject clone = CloneTree(source, map);
             foreach (var pair in map.Where(p => p.Key is Component && !(p.Key is Transform)).ToList()) CopyFields(pair.Key, pair.Value, map);
             clone.name = source.name + "(Clone)";
             if (parent != null) clone.transform.SetParent(parent, false);
@@ -126,7 +126,7 @@ namespace UnityEngine
             return original is GameObject ? clone : map[original];
         }
 
-        static GameObject CloneTree(GameObject source, Dictionary<Object, Object> map, bool root)
+        static GameObject CloneTree(GameObject source, Dictionary<Object, Object> map)
         {
             bool wasLoading = loading;
             loading = true;
@@ -140,11 +140,11 @@ namespace UnityEngine
                 var copy = (Component)Activator.CreateInstance(c.GetType());
                 copy.gameObject = g;
                 g.components.Add(copy);
-                if (copy is Behaviour b) { behaviours.Add(b); typeof(Behaviour).GetProperty("enabled").SetValue(b, ((Behaviour)c).enabled); }
+                if (copy is Behaviour b) { behaviours.Add(b); b.enabled = ((Behaviour)c).enabled; }
                 map[c] = copy;
             }
             foreach (Transform ch in source.transform.children.ToList())
-                CloneTree(ch.gameObject, map, false).transform.SetParent(t, false);
+                CloneTree(ch.gameObject, map).transform.SetParent(t, false);
             loading = wasLoading;
             return g;
         }
@@ -282,7 +282,7 @@ namespace UnityEngine
 
         static void CheckTriggers()
         {
-            var colliders = behaviours.OfType<BoxCollider2D>().Where(c => c.isActiveAndEnabled && !c.gameObject.transform.root.gameObject.prefab).ToList();
+            var colliders = behaviours.OfType<BoxCollider2D>().Where(c => c.isActiveAndEnabled && !IsPrefab(c.gameObject)).ToList();
             var now = new HashSet<(BoxCollider2D, BoxCollider2D)>();
             for (int i = 0; i < colliders.Count; i++)
                 for (int j = i + 1; j < colliders.Count; j++)
@@ -291,11 +291,17 @@ namespace UnityEngine
                     if (a.gameObject == b.gameObject || !a.WorldRect().Overlaps(b.WorldRect())) continue;
                     now.Add((a, b));
                     if (touching.Contains((a, b))) continue;
-                    foreach (var mb in a.gameObject.components.OfType<MonoBehaviour>().ToList()) if (mb.isActiveAndEnabled && b.enabled) Call(mb, "OnTriggerEnter2D", new object[] { b });
-                    foreach (var mb in b.gameObject.components.OfType<MonoBehaviour>().ToList()) if (mb.isActiveAndEnabled && a.enabled) Call(mb, "OnTriggerEnter2D", new object[] { a });
+                    Enter(a, b);
+                    Enter(b, a);
                 }
             touching.Clear();
             touching.UnionWith(now);
+        }
+
+        static void Enter(Collider2D self, Collider2D other)
+        {
+            foreach (var mb in self.gameObject.components.OfType<MonoBehaviour>().ToList())
+                if (mb.isActiveAndEnabled && other.enabled) Call(mb, "OnTriggerEnter2D", new object[] { other });
         }
     }
 }
