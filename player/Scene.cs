@@ -34,6 +34,17 @@ namespace Player
         static Sprite Art(string name) => new Sprite { name = name };
         static BoxCollider2D Collider(GameObject go, float w, float h) { var c = go.AddComponent<BoxCollider2D>(); c.size = new Vector2(w, h); return c; }
         static Animator Clips(GameObject go, params AnimationClip[] clips) { var a = go.GetComponent<Animator>() ?? go.AddComponent<Animator>(); a.clips.AddRange(clips); return a; }
+        static Transform World(MapController maps, MapController.MAP_NAME map) => maps.Maps[MapController.GetMapId(map) - 1];
+        static Text Label(string name, Transform parent, string text, bool active = true) { var t = Comp<Text>(name, parent, active, typeof(TextFieldSettings)); t.text = text; return t; }
+        static Button ButtonObj(string name, Transform parent, string text = null, bool active = true)
+        {
+            var b = Comp<Button>(name, parent, active, typeof(Image));
+            if (text != null) Label("Text", b.transform, text);
+            return b;
+        }
+        // Five stars in a row, each with a child (its shine or particles)
+        static Transform[] Stars(Transform parent, string name, bool active, string child, bool childActive) =>
+            Enumerable.Range(1, 5).Select(i => { var star = Obj(name + i, parent, active, typeof(Image)); Obj(child, star.transform, childActive); return star.transform; }).ToArray();
 
         static void Build()
         {
@@ -69,8 +80,9 @@ namespace Player
                 m.MissionType = types[i % types.Length];
                 m.MissionGold = 5 + 5 * (i / types.Length);
             }
-            BuildWorlds(Comp<MapController>("MapController"));
-            BuildPickups(Comp<PickupsManager>("PickupsManager"));
+            var maps = Comp<MapController>("MapController");
+            BuildWorlds(maps);
+            BuildPickups(Comp<PickupsManager>("PickupsManager"), maps);
             Comp<EventSystem>("EventSystem");
             var cameras = Obj("CamerasContainer");
             var camera = Comp<Camera>("Main Camera", cameras.transform, true, typeof(ScreenshotTaker));
@@ -79,9 +91,9 @@ namespace Player
             characters.Characters = BuildCharacters();
             BuildGame(manager, cameras);
             BuildUI(manager, locale);
-            foreach (var c in new[] { typeof(ShareService), typeof(ShareImage), typeof(ShareGameplay), typeof(ShareServiceStore) }) Obj(c.Name, null, true, c, typeof(Animator));
-            var shareService = made.Last(g => g.name == "ShareService").GetComponent<ShareService>();
-            shareService.ScoreStars = Enumerable.Range(1, 5).Select(i => { var s = Obj("ScoreStar" + i, shareService.transform, false); Obj("Shine", s.transform); return s.transform; }).ToArray();
+            var shareService = Comp<ShareService>("ShareService", null, true, typeof(Animator));
+            shareService.ScoreStars = Stars(shareService.transform, "ScoreStar", false, "Shine", true);
+            foreach (var c in new[] { typeof(ShareImage), typeof(ShareGameplay), typeof(ShareServiceStore) }) Obj(c.Name, null, true, c, typeof(Animator));
 
             FillReferences();
         }
@@ -172,15 +184,14 @@ namespace Player
                 maps.Platforms[id - 1] = Obj("Platform", root.transform, true, typeof(SpriteRenderer)).transform;
             }
             maps.CurrentPlatform = maps.Platforms[0];
-            Transform World(MapController.MAP_NAME map) => maps.Maps[(int)map - 1];
 
-            maps.DesertSpikes = Comp<Spikes>("Spikes", World(MapController.MAP_NAME.DESERT), true, typeof(Animator));
+            maps.DesertSpikes = Comp<Spikes>("Spikes", World(maps, MapController.MAP_NAME.DESERT), true, typeof(Animator));
 
             var walls = new List<CityWall>();
             foreach (CityWall.SIDE side in Enum.GetValues(typeof(CityWall.SIDE)))
                 for (int i = 1; i <= 3; i++)
                 {
-                    var wall = Comp<CityWall>("CityWall_" + side + i, World(MapController.MAP_NAME.CITY), false);
+                    var wall = Comp<CityWall>("CityWall_" + side + i, World(maps, MapController.MAP_NAME.CITY), false);
                     wall.Side = side;
                     wall.Position = i;
                     bool vertical = side == CityWall.SIDE.LEFT || side == CityWall.SIDE.RIGHT;
@@ -193,7 +204,7 @@ namespace Player
                 }
             maps.CityWalls = walls.ToArray();
 
-            Transform space = World(MapController.MAP_NAME.SPACE);
+            Transform space = World(maps, MapController.MAP_NAME.SPACE);
             var eye = Comp<DeadEye>("DeadEye", space, true, typeof(Animator));
             Placed(eye, -196, 120);
             Obj("Body", eye.transform, true, typeof(SpriteRenderer));
@@ -204,12 +215,12 @@ namespace Player
             Comp<Meteor>("Meteor", space, true, typeof(SpriteRenderer)).speed = 300;
             Comp<SpaceStar>("SpaceStar", space, true, typeof(SpriteRenderer));
 
-            Transform stadium = World(MapController.MAP_NAME.STADIUM);
+            Transform stadium = World(maps, MapController.MAP_NAME.STADIUM);
             Comp<StadiumTvImage>("StadiumTvImage", stadium);
             Comp<StadiumTV>("StadiumTV", stadium, true, typeof(Camera));
             maps.StadiumFireworks = Comp<Animator>("Fireworks", stadium, false);
 
-            var temple = Comp<TempleWalls>("TempleWalls", World(MapController.MAP_NAME.TEMPLE));
+            var temple = Comp<TempleWalls>("TempleWalls", World(maps, MapController.MAP_NAME.TEMPLE));
             maps.TempleWallControl = temple;
             temple.Walls = ((TempleWall.TEMPLE_WALL_POS[])Enum.GetValues(typeof(TempleWall.TEMPLE_WALL_POS))).Select(pos =>
             {
@@ -225,13 +236,13 @@ namespace Player
                 return wall;
             }).ToArray();
 
-            Transform jungle = World(MapController.MAP_NAME.JUNGLE);
+            Transform jungle = World(maps, MapController.MAP_NAME.JUNGLE);
             var rain = maps.JungleRain = Comp<Rain>("Rain", jungle, false);
             rain.Drops = Enumerable.Range(0, 3).Select(i => Placed(Comp<Drop>("Drop" + i, rain.transform, false, typeof(SpriteRenderer)), -200 + 200 * i, 1100)).ToArray();
             rain.Splashes = Enumerable.Range(0, 3).Select(i => Comp<RainSplash>("Splash" + i, rain.transform, false, typeof(SpriteRenderer), typeof(Animator))).ToArray();
             rain.Clouds = Comp<SpriteRenderer>("Clouds", rain.transform);
 
-            var pulpo = Comp<Pulpo>("Pulpo", World(MapController.MAP_NAME.ABYSS));
+            var pulpo = Comp<Pulpo>("Pulpo", World(maps, MapController.MAP_NAME.ABYSS));
             pulpo.TentaculoLeft = Tentacle(pulpo.transform, "TentaculoLeft", -97, 195);
             pulpo.TentaculoRight = Tentacle(pulpo.transform, "TentaculoRight", 97, 0);
         }
@@ -246,7 +257,7 @@ namespace Player
             return Clips(tentacle, new AnimationClip("hit").Key(0, "Hit", true).Key(0.3f, "Hit", false));
         }
 
-        static void BuildPickups(PickupsManager pickups)
+        static void BuildPickups(PickupsManager pickups, MapController maps)
         {
             pickups.LandObjects = ((LandObject.LAND_OBJECT_TYPE[])Enum.GetValues(typeof(LandObject.LAND_OBJECT_TYPE))).Select(type =>
             {
@@ -263,9 +274,8 @@ namespace Player
             portal.tag = "portal";
             Collider(portal, 80, 80);
             pickups.Portal = portal.GetComponent<GamePortal>();
-            var maps = made.First(g => g.name == "MapController").GetComponent<MapController>();
-            pickups.ForestLava = Placed(Comp<ForestLava>("ForestLava", maps.Maps[(int)MapController.MAP_NAME.FOREST - 1], true, typeof(Animator)), 2000, 2000);
-            var ivy = Obj("JungleIvy", maps.Maps[(int)MapController.MAP_NAME.JUNGLE - 1], false, typeof(Animator));
+            pickups.ForestLava = Placed(Comp<ForestLava>("ForestLava", World(maps, MapController.MAP_NAME.FOREST), true, typeof(Animator)), 2000, 2000);
+            var ivy = Obj("JungleIvy", World(maps, MapController.MAP_NAME.JUNGLE), false, typeof(Animator));
             ivy.tag = "JungleIvy";
             Collider(ivy, 80, 80);
             pickups.JungleIvy = ivy.transform;
@@ -276,20 +286,13 @@ namespace Player
             var canvas = Obj("Canvas", null, true, typeof(CanvasScaleUpdater)).transform;
 
             // In game
-            Text Label(string name, Transform parent, string text, bool active = true) { var t = Comp<Text>(name, parent, active, typeof(TextFieldSettings)); t.text = text; return t; }
-            Button ButtonObj(string name, Transform parent, string text = null, bool active = true)
-            {
-                var b = Comp<Button>(name, parent, active, typeof(Image));
-                if (text != null) Label("Text", b.transform, text);
-                return b;
-            }
             var ui = Comp<PixelDodgeUI>("PixelDodgeUI", canvas);
             ui.main_title_ui = Obj("main_title_ui", ui.transform);
             Label("Title", ui.main_title_ui.transform, "PIXEL DODGERS");
             // Main menu
             var menu = Comp<MainMenuUI>("MainMenuUI", ui.main_title_ui.transform);
             menu.Stars = Obj("Stars", menu.transform).transform;
-            for (int i = 0; i < 5; i++) Obj("Particles", Obj("Star" + (i + 1), menu.Stars, true, typeof(Image)).transform, false);
+            Stars(menu.Stars, "Star", true, "Particles", false);
             menu.StarOn = Art("star_on");
             menu.StarOff = Art("star_off");
             var start = ButtonObj("StartButton", menu.transform, "tap to start");
@@ -326,7 +329,7 @@ namespace Player
                 heart.GetComponent<Image>().sprite = heart.fullHeart;
                 return heart;
             }).ToArray();
-            ui.MonitorStars = Enumerable.Range(1, 5).Select(i => { var s = Obj("MonitorStar" + i, ui.game_ui.transform, false, typeof(Image)); Obj("Particles", s.transform, false); return s.transform; }).ToArray();
+            ui.MonitorStars = Stars(ui.game_ui.transform, "MonitorStar", false, "Particles", false);
             var inGame = Obj("InGameUI", canvas).transform;
             manager.InGameUI = inGame;
             manager.game_logic.continueTimer = Label("continueTimer", inGame, "3", false);
@@ -338,7 +341,7 @@ namespace Player
             ui.GameOverCounterPlatform = Comp<Image>("GameOverCounterPlatform", ui.GameOverCounter);
             ui.GameOverCounterPlatforms = Enumerable.Range(0, 11).Select(i => Art("platform_" + (i == 0 ? "UNIVERSAL" : MapController.GetMapName(i).ToString()))).ToArray();
             ui.WithStarsCounter = Obj("WithStarsCounter", ui.GameOverCounter).transform;
-            ui.GameOverCounterStars = Enumerable.Range(1, 5).Select(i => { var s = Obj("Star" + i, ui.WithStarsCounter, false, typeof(Image)); Obj("Shine", s.transform); return s.transform; }).ToArray();
+            ui.GameOverCounterStars = Stars(ui.WithStarsCounter, "Star", false, "Shine", true);
             ui.NoStarsCounter = Obj("NoStarsCounter", ui.GameOverCounter, false).transform;
             ui.GameOverCounterMultiplierContainer = Obj("Multiplier", ui.GameOverCounter, false).transform;
             ui.GameOverCounterMultiplier = Label("GameOverCounterMultiplier", ui.GameOverCounterMultiplierContainer, "2");
@@ -369,9 +372,9 @@ namespace Player
                 return box;
             }).ToArray();
 
-            BuildStore(manager, canvas, ButtonObj, Label);
-            BuildPrizes(manager, canvas, ButtonObj, Label);
-            BuildSettings(manager, canvas, ButtonObj, Label);
+            BuildStore(manager, canvas);
+            BuildPrizes(manager, canvas);
+            BuildSettings(manager, canvas);
 
             var popup = Comp<PopupUI>("PopupUI", canvas);
             Transform content = Popup(popup.gameObject);
@@ -396,19 +399,19 @@ namespace Player
             return Obj("Content", popup.transform, false).transform;
         }
 
-        static void BuildStore(PixelDodgeManager manager, Transform canvas, Func<string, Transform, string, bool, Button> button, Func<string, Transform, string, bool, Text> label)
+        static void BuildStore(PixelDodgeManager manager, Transform canvas)
         {
             var store = Comp<StoreUINew>("StoreUINew", canvas, false);
             manager.StoreUI = store;
             store.Veil = Obj("Veil", store.transform, true, typeof(Image)).transform;
             store.AvatarContainer = Obj("AvatarContainer", store.transform).transform;
-            store.TextCoins = label("TextCoins", store.transform, "0", true);
-            store.TextName = label("TextName", store.transform, "", true);
-            store.TextLevel = label("TextLevel", store.transform, "", true);
-            store.TextUnlocked = label("TextUnlocked", store.transform, "", false);
-            store.ButtonPlay = button("ButtonPlay", store.transform, "play", true).transform;
-            store.ButtonPurchase = button("ButtonPurchase", store.transform, null, true).transform;
-            store.TextButtonPurchase = label("TextButtonPurchase", store.ButtonPurchase, "buy", true);
+            store.TextCoins = Label("TextCoins", store.transform, "0", true);
+            store.TextName = Label("TextName", store.transform, "", true);
+            store.TextLevel = Label("TextLevel", store.transform, "", true);
+            store.TextUnlocked = Label("TextUnlocked", store.transform, "", false);
+            store.ButtonPlay = ButtonObj("ButtonPlay", store.transform, "play", true).transform;
+            store.ButtonPurchase = ButtonObj("ButtonPurchase", store.transform, null, true).transform;
+            store.TextButtonPurchase = Label("TextButtonPurchase", store.ButtonPurchase, "buy", true);
             manager.DefaultGamepadSelectionCharacterStore = store.ButtonPlay.GetComponent<Button>();
             store.PowerupBoxes = Enumerable.Range(1, 5).Select(i =>
             {
@@ -416,47 +419,47 @@ namespace Player
                 box.SlotNumber = i;
                 box.NameText = Comp<Text>("NameText", box.transform, true, typeof(TranslateText));
                 box.DescriptionText = Comp<Text>("DescriptionText", box.transform, true, typeof(TranslateText));
-                box.CostText = label("CostText", box.transform, "", true);
-                box.CostTextDisabled = label("CostTextDisabled", box.transform, "", true);
+                box.CostText = Label("CostText", box.transform, "", true);
+                box.CostTextDisabled = Label("CostTextDisabled", box.transform, "", true);
                 box.Icon = Comp<Image>("Icon", box.transform);
-                box.ButtonPurchase = button("ButtonPurchase", box.transform, "upgrade", true).transform;
+                box.ButtonPurchase = ButtonObj("ButtonPurchase", box.transform, "upgrade", true).transform;
                 box.ButtonDisabled = Obj("ButtonDisabled", box.transform).transform;
                 box.HasPowerupButton = Obj("HasPowerupButton", box.transform).transform;
                 return box;
             }).ToArray();
-            button("ButtonLeft", store.transform, "<", true); button("ButtonRight", store.transform, ">", true); button("ButtonBack", store.transform, "back", true);
+            ButtonObj("ButtonLeft", store.transform, "<", true); ButtonObj("ButtonRight", store.transform, ">", true); ButtonObj("ButtonBack", store.transform, "back", true);
             store.LimitedTimeOfferPopup = Obj("LimitedTimeOfferPopup", store.transform).transform;
             Transform content = Popup(store.LimitedTimeOfferPopup.gameObject);
-            store.LimitedTimeOfferPopupControllerFirstSelect = button("ButtonWatch", content, "watch", true).gameObject;
-            button("ButtonCancel", content, "cancel", true);
+            store.LimitedTimeOfferPopupControllerFirstSelect = ButtonObj("ButtonWatch", content, "watch", true).gameObject;
+            ButtonObj("ButtonCancel", content, "cancel", true);
             store.LimitedOffer_RewardedVideo_Avatar = Comp<Image>("Avatar", content);
             var iap = Comp<StoreLimitedOfferPopup_IAP>("LimitedTimeOfferPopup_IAP", store.transform);
             store.LimitedTimeOfferPopup_IAP = iap.transform;
             content = Popup(iap.gameObject);
-            store.LimitedTimeOfferPopupControllerFirstSelect_IAP = button("ButtonBuy", content, "buy", true).gameObject;
+            store.LimitedTimeOfferPopupControllerFirstSelect_IAP = ButtonObj("ButtonBuy", content, "buy", true).gameObject;
             iap.OfferAvatares = Enumerable.Range(1, 3).Select(i => Comp<Image>("Avatar" + i, content)).ToArray();
-            iap.OfferNames = Enumerable.Range(1, 3).Select(i => label("Name" + i, content, "", true)).ToArray();
+            iap.OfferNames = Enumerable.Range(1, 3).Select(i => Label("Name" + i, content, "", true)).ToArray();
             iap.OfferStoreIds = new string[3];
-            iap.PurchaseCostText = label("PurchaseCostText", content, "", true);
+            iap.PurchaseCostText = Label("PurchaseCostText", content, "", true);
 
             var coins = Comp<StorePurchaseCoinsUI>("StorePurchaseCoinsUI", canvas);
             manager.PurchaseCoinsUI = coins;
             content = Popup(coins.gameObject);
-            for (int i = 1; i <= 5; i++) typeof(StorePurchaseCoinsUI).GetField("TextCostOption" + i).SetValue(coins, label("TextCostOption" + i, button("Option" + i, content, null, true).transform, "", true));
-            coins.DefaultGamepadSelection = button("FreeCoins", content, "free coins", true);
-            button("ButtonCancel", content, "cancel", true);
+            for (int i = 1; i <= 5; i++) typeof(StorePurchaseCoinsUI).GetField("TextCostOption" + i).SetValue(coins, Label("TextCostOption" + i, ButtonObj("Option" + i, content, null, true).transform, "", true));
+            coins.DefaultGamepadSelection = ButtonObj("FreeCoins", content, "free coins", true);
+            ButtonObj("ButtonCancel", content, "cancel", true);
         }
 
-        static void BuildPrizes(PixelDodgeManager manager, Transform canvas, Func<string, Transform, string, bool, Button> button, Func<string, Transform, string, bool, Text> label)
+        static void BuildPrizes(PixelDodgeManager manager, Transform canvas)
         {
             var prize = Comp<WinAPrizeUI>("WinAPrizeUI", canvas, false);
             manager.UIWinAPrize = prize;
             prize.Maquinola = Obj("Maquinola", prize.transform);
             prize.MaquinolaImageParts = Enumerable.Range(1, 3).Select(i => Comp<Image>("Part" + i, prize.Maquinola.transform)).ToArray();
-            prize.maquinolaCostText = label("maquinolaCostText", prize.Maquinola.transform, "", true);
+            prize.maquinolaCostText = Label("maquinolaCostText", prize.Maquinola.transform, "", true);
             prize.AnimPalanca = Comp<Animator>("Palanca", prize.Maquinola.transform);
-            prize.openBtn = button("openBtn", prize.transform, "open", true).gameObject;
-            prize.BtnBack = button("BtnBack", prize.transform, "back", true).transform;
+            prize.openBtn = ButtonObj("openBtn", prize.transform, "open", true).gameObject;
+            prize.BtnBack = ButtonObj("BtnBack", prize.transform, "back", true).transform;
             prize.Ball4 = Obj("Ball4", prize.transform, false, typeof(Image), typeof(WinAPrizeBallDown)).transform;
             Clips(prize.Ball4.gameObject, new AnimationClip("down").Event(1f, "TriggerBallJump")).defaultClip = "down";
             prize.Ball4Open = Obj("Ball4Open", prize.transform, true, typeof(Image), typeof(WinAPrizeBallJump)).transform;
@@ -464,32 +467,32 @@ namespace Player
             prize.BgPrize = Obj("BgPrize", prize.transform, false).transform;
             prize.PrizedAvatarContainer = Obj("PrizedAvatarContainer", prize.transform, false).transform;
             prize.WinScreen = Obj("WinScreen", prize.transform, false).transform;
-            prize.NewText = label("NewText", prize.WinScreen, "", true);
-            prize.CharNameText = label("CharNameText", prize.WinScreen, "", true);
-            prize.playBtn = button("playBtn", prize.WinScreen, "play", true).gameObject;
-            prize.shareBtn = button("shareBtn", prize.WinScreen, "share", true).gameObject;
-            prize.coinText = label("coinText", prize.transform, "", true);
+            prize.NewText = Label("NewText", prize.WinScreen, "", true);
+            prize.CharNameText = Label("CharNameText", prize.WinScreen, "", true);
+            prize.playBtn = ButtonObj("playBtn", prize.WinScreen, "play", true).gameObject;
+            prize.shareBtn = ButtonObj("shareBtn", prize.WinScreen, "share", true).gameObject;
+            prize.coinText = Label("coinText", prize.transform, "", true);
 
             var gift = Comp<GiftBoxUI>("GiftBoxUI", canvas, false);
             manager.UIGiftBox = gift;
             gift.GiftBoxAnim = Comp<Animator>("GiftBox", gift.transform);
-            gift.openGiftButton = button("openGiftButton", gift.transform, "open", true).gameObject;
-            gift.doubleGiftButton = button("doubleGiftButton", gift.transform, "x3", false).gameObject;
-            gift.ContinueButton = button("ContinueButton", gift.transform, "continue", false).transform;
+            gift.openGiftButton = ButtonObj("openGiftButton", gift.transform, "open", true).gameObject;
+            gift.doubleGiftButton = ButtonObj("doubleGiftButton", gift.transform, "x3", false).gameObject;
+            gift.ContinueButton = ButtonObj("ContinueButton", gift.transform, "continue", false).transform;
             gift.PrizeBg = Obj("PrizeBg", gift.transform, false).transform;
             gift.CoinsPrize = Obj("CoinsPrize", gift.transform, false).transform;
-            gift.coinsText = label("coinsText", gift.CoinsPrize, "", true);
+            gift.coinsText = Label("coinsText", gift.CoinsPrize, "", true);
             gift.PrizeCoinsShow = Obj("PrizeCoinsShow", gift.transform, false, typeof(Animator)).transform;
             var show = new AnimationClip("show");
             for (int i = 0; i < 5; i++) { Comp<CoinAnimation>("Coin" + i, gift.PrizeCoinsShow, false, typeof(Image), typeof(Animator)).OrderToRetrieve = i; show.Key(0.1f * i, "Coin" + i, true); }
             Clips(gift.PrizeCoinsShow.gameObject, show);
             gift.PopupAskPushNotification = Obj("PopupAskPushNotification", gift.transform).transform;
             Transform content = Popup(gift.PopupAskPushNotification.gameObject);
-            gift.PopupAskPushNotificationControllerDefault = button("ButtonYes", content, "yes", true);
-            button("ButtonNo", content, "no", true);
+            gift.PopupAskPushNotificationControllerDefault = ButtonObj("ButtonYes", content, "yes", true);
+            ButtonObj("ButtonNo", content, "no", true);
         }
 
-        static void BuildSettings(PixelDodgeManager manager, Transform canvas, Func<string, Transform, string, bool, Button> button, Func<string, Transform, string, bool, Text> label)
+        static void BuildSettings(PixelDodgeManager manager, Transform canvas)
         {
             var settings = Obj("SettingsUI", canvas, false).transform;
             manager.SettingsUI = settings;
@@ -497,7 +500,7 @@ namespace Player
             var buttons = manager.settingsNormal.transform;
             void Setting<T>(string text) where T : Component
             {
-                var b = button(typeof(T).Name, buttons, null, true);
+                var b = ButtonObj(typeof(T).Name, buttons, null, true);
                 b.gameObject.AddComponent<Animator>();
                 Comp<Text>("Text", b.transform, true, typeof(TranslateText)).text = text;
                 b.gameObject.AddComponent<T>();
@@ -516,9 +519,9 @@ namespace Player
             var credits = buttons.GetComponentInChildren<SettingsButtonCredits>(true);
             credits.ButtonsContainer = buttons;
             credits.CreditsContainer = Obj("CreditsContainer", settings, false).transform;
-            manager.DefaultGamepadSelectionSettingsCredits = button("ButtonBack", credits.CreditsContainer, "back", true);
+            manager.DefaultGamepadSelectionSettingsCredits = ButtonObj("ButtonBack", credits.CreditsContainer, "back", true);
             manager.DefaultGamepadSelectionSettings = buttons.GetChild(0).GetComponent<Button>();
-            button("ButtonClose", settings, "close", true);
+            ButtonObj("ButtonClose", settings, "close", true);
         }
 
         static readonly HashSet<Type> childTypes = new HashSet<Type> { typeof(GameObject), typeof(Transform), typeof(RectTransform), typeof(Text), typeof(Image), typeof(Button), typeof(Animator), typeof(SpriteRenderer), typeof(Camera), typeof(AudioSource) };
