@@ -70,7 +70,8 @@ namespace Player
             return (GameType(path.Substring(0, dot)), path.Substring(dot + 1));
         }
 
-        static Component Find(Type type) => Engine.SceneComponents(type).OrderByDescending(c => c.gameObject.activeInHierarchy).FirstOrDefault();
+        /// <summary>The scene's component of that type, the one on screen first.</summary>
+        public static Component Find(Type type) => Engine.SceneComponents(type).OrderByDescending(c => c.gameObject.activeInHierarchy).FirstOrDefault();
 
         void Call(string path, string arg)
         {

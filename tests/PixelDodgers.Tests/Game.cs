@@ -91,7 +91,7 @@ namespace PixelDodgers.Tests
             }
             return condition();
         }
-        public T Get<T>() where T : Component => (T)Engine.SceneComponents(typeof(T)).OrderByDescending(c => c.gameObject.activeInHierarchy).FirstOrDefault();
+        public T Get<T>() where T : Component => (T)Commands.Find(typeof(T));
         public string Inspect(string member) => Run("inspect " + member).Trim().Split(" = ", 2)[1];
 
         public void Dispose()

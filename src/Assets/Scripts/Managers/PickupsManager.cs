@@ -54,9 +54,9 @@ public class PickupsManager : MonoBehaviour
 
 		// Stars
 		LandObject star = GetLandObject(LandObject.LAND_OBJECT_TYPE.STAR);
-		if (!usedSquares.ContainsKey(star) && game.levelDifficulty.GetNextStarToSpawn(game.timer) > game.CurrentlyWonStars && PutOnFreeSquare(star))
+		if (!usedSquares.ContainsKey(star) && game.levelDifficulty.GetNextStarToSpawn(game.timer) > game.CurrentlyWonStars && PutOnFreeSquare(star, out Vector2 square))
 		{
-			star.StepAtPosition(game.GetRealPosFromSquarePos(usedSquares[star]));
+			star.StepAtPosition(game.GetRealPosFromSquarePos(square));
 			if (PDSaveManager.showedTutorialStars < 1)
 			{
 				PopupUI.Instance.ShowMessage(PopupUI.MessageType.TUTORIAL_STARS, PopupUI.MessageType.NO_MESSAGE);
@@ -72,11 +72,11 @@ public class PickupsManager : MonoBehaviour
 				pickupTimer = 0;
 				bool good = Random.Range(0, 100) < (PowerupsController.Instance.HasPowerup(PowerupsController.POWERUPS.LUCKY) ? LUCKY_GOOD_PICKUP_CHANCE : GOOD_PICKUP_CHANCE);
 				LandObject pickup = GetLandObject(ChoosePickup(good, game));
-				if (PutOnFreeSquare(pickup))
+				if (PutOnFreeSquare(pickup, out square))
 				{
 					currentPickup = pickup;
 					pickupLeft = good && PowerupsController.Instance.HasPowerup(PowerupsController.POWERUPS.CHARMER) ? CHARMER_PICKUP_DURATION : PICKUP_DURATION;
-					pickup.StepAtPosition(game.GetRealPosFromSquarePos(usedSquares[pickup]));
+					pickup.StepAtPosition(game.GetRealPosFromSquarePos(square));
 				}
 			}
 		}
@@ -99,11 +99,11 @@ public class PickupsManager : MonoBehaviour
 			if (!usedSquares.ContainsKey(Portal))
 			{
 				portalTimer += dt;
-				if (portalTimer >= PORTAL_INTERVAL && PutOnFreeSquare(Portal))
+				if (portalTimer >= PORTAL_INTERVAL && PutOnFreeSquare(Portal, out square))
 				{
 					portalTimer = 0;
 					portalLeft = PORTAL_DURATION;
-					Portal.transform.position = game.GetRealPosFromSquarePos(usedSquares[Portal]);
+					Portal.transform.position = game.GetRealPosFromSquarePos(square);
 					Portal.gameObject.SetActive(true);
 					Portal.GetComponent<Animator>().SetTrigger("show");
 				}
@@ -122,11 +122,11 @@ public class PickupsManager : MonoBehaviour
 			if (!usedSquares.ContainsKey(ForestLava))
 			{
 				lavaTimer += dt;
-				if (lavaTimer >= LAVA_INTERVAL && !IsForestLavaOpen && PutOnFreeSquare(ForestLava))
+				if (lavaTimer >= LAVA_INTERVAL && !IsForestLavaOpen && PutOnFreeSquare(ForestLava, out square))
 				{
 					lavaTimer = 0;
 					lavaLeft = LAVA_DURATION;
-					currentSquareForestLavaOpen = usedSquares[ForestLava];
+					currentSquareForestLavaOpen = square;
 					ForestLava.transform.position = game.GetRealPosFromSquarePos(currentSquareForestLavaOpen);
 					IsForestLavaOpen = true;
 					ForestLava.OpenPit();
@@ -144,11 +144,11 @@ public class PickupsManager : MonoBehaviour
 			if (!usedSquares.ContainsKey(JungleIvy))
 			{
 				ivyTimer += dt;
-				if (ivyTimer >= IVY_INTERVAL && PutOnFreeSquare(JungleIvy))
+				if (ivyTimer >= IVY_INTERVAL && PutOnFreeSquare(JungleIvy, out square))
 				{
 					ivyTimer = 0;
 					ivyLeft = IVY_DURATION;
-					currentSquareJungleIvy = usedSquares[JungleIvy];
+					currentSquareJungleIvy = square;
 					isJungleIvyVenenosaOn = Random.Range(0, 2) == 0;
 					JungleIvy.position = game.GetRealPosFromSquarePos(currentSquareJungleIvy);
 					JungleIvy.gameObject.SetActive(true);
@@ -167,10 +167,10 @@ public class PickupsManager : MonoBehaviour
 		if (map == MapController.MAP_NAME.STADIUM && !IsFootballFlying && !usedSquares.ContainsKey(LandObjectFootball))
 		{
 			footballTimer += dt;
-			if (footballTimer >= FOOTBALL_INTERVAL && PutOnFreeSquare(LandObjectFootball))
+			if (footballTimer >= FOOTBALL_INTERVAL && PutOnFreeSquare(LandObjectFootball, out square))
 			{
 				footballTimer = 0;
-				LandObjectFootball.StepAtPosition(game.GetRealPosFromSquarePos(usedSquares[LandObjectFootball]));
+				LandObjectFootball.StepAtPosition(game.GetRealPosFromSquarePos(square));
 			}
 		}
 	}
@@ -190,25 +190,27 @@ public class PickupsManager : MonoBehaviour
 	}
 
 	// Holds a free square for the object: never the character's, never one that another object holds
-	private bool PutOnFreeSquare(Object o)
+	private bool PutOnFreeSquare(Object o, out Vector2 square)
 	{
 		List<Vector2> free = new List<Vector2>();
 		for (int x = 1; x <= 3; x++)
 		{
 			for (int y = 1; y <= 3; y++)
 			{
-				Vector2 square = new Vector2(x, y);
-				if (square != EndlessDodge.Instance.currentSquare && !usedSquares.ContainsValue(square))
+				Vector2 candidate = new Vector2(x, y);
+				if (candidate != EndlessDodge.Instance.currentSquare && !usedSquares.ContainsValue(candidate))
 				{
-					free.Add(square);
+					free.Add(candidate);
 				}
 			}
 		}
 		if (free.Count == 0)
 		{
+			square = Vector2.zero;
 			return false;
 		}
-		usedSquares[o] = free[Random.Range(0, free.Count)];
+		square = free[Random.Range(0, free.Count)];
+		usedSquares[o] = square;
 		return true;
 	}
 
@@ -248,7 +250,6 @@ public class PickupsManager : MonoBehaviour
 				RemoveLandObject(lo.Type);
 			}
 		}
-		IsFootballFlying = false;
 		if (usedSquares.ContainsKey(ForestLava))
 		{
 			CloseForestLava();
