@@ -34,7 +34,7 @@ namespace UnityEngine
         public bool GetBool(string name) => parameters.TryGetValue(name, out object v) && (bool)v;
         public void SetInteger(string name, int value) => parameters[name] = value;
         public void SetFloat(string name, float value) => parameters[name] = value;
-        public void Play(string name) { Triggers.Add(name); Start(name); }
+        public void Play(string name) => SetTrigger(name);
         public void Play(string name, int layer, float time) => Play(name);
         public string CurrentClip => playing?.name;
 

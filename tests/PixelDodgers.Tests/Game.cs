@@ -37,10 +37,7 @@ namespace PixelDodgers.Tests
         public void Start()
         {
             Engine.Reset();
-            Scene.Register();
-            Engine.LoadScene(Scene.Name);
-            commands = new Commands(output);
-            commands.Wait(Commands.FrameTime);
+            commands = Program.Start(output);
         }
 
         public void Restart()
