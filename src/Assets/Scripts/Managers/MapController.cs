@@ -164,17 +164,19 @@ public class MapController : MonoBehaviour
 
 	public void ShowMapAsLocked()
 	{
-		foreach (SpriteRenderer s in Maps[GetMapId(CurrentMap) - 1].GetComponentsInChildren<SpriteRenderer>(true))
-		{
-			s.material = BWMaterial;
-		}
+		SetMapMaterial(BWMaterial);
 	}
 
 	public void RemoveMapLockedState()
 	{
+		SetMapMaterial(NormalMaterial);
+	}
+
+	private void SetMapMaterial(Material material)
+	{
 		foreach (SpriteRenderer s in Maps[GetMapId(CurrentMap) - 1].GetComponentsInChildren<SpriteRenderer>(true))
 		{
-			s.material = NormalMaterial;
+			s.material = material;
 		}
 	}
 
