@@ -133,6 +133,7 @@ namespace Player
             manager.game_logic = game;
             game.CamerasContainer = cameras;
             game.shakeAmount = 10;
+            game.warpEffectBlendForward = true;
             var offScreen = Placed(Obj("OffScreen", game.transform).transform, 2000, 2000);
 
             GameObject fireball = Prefab("Fireball", typeof(SpriteRenderer), typeof(Animator), typeof(Fireball));

@@ -10,13 +10,19 @@ namespace UnityEngine.Events
     public delegate void UnityAction();
     public delegate void UnityAction<T0>(T0 arg0);
 
+    static class Listener
+    {
+        // Unity skips a listener whose target is a destroyed UnityEngine.Object.
+        public static bool Alive(Delegate call) => !(call.Target is Object o) || o;
+    }
+
     public class UnityEvent
     {
         readonly List<UnityAction> listeners = new List<UnityAction>();
         public void AddListener(UnityAction call) => listeners.Add(call);
         public void RemoveListener(UnityAction call) => listeners.Remove(call);
         public void RemoveAllListeners() => listeners.Clear();
-        public void Invoke() { foreach (UnityAction l in listeners.ToList()) l(); }
+        public void Invoke() { foreach (UnityAction l in listeners.ToList()) if (Listener.Alive(l)) l(); }
     }
 
     public class UnityEvent<T0>
@@ -25,7 +31,7 @@ namespace UnityEngine.Events
         public void AddListener(UnityAction<T0> call) => listeners.Add(call);
         public void RemoveListener(UnityAction<T0> call) => listeners.Remove(call);
         public void RemoveAllListeners() => listeners.Clear();
-        public void Invoke(T0 arg) { foreach (UnityAction<T0> l in listeners.ToList()) l(arg); }
+        public void Invoke(T0 arg) { foreach (UnityAction<T0> l in listeners.ToList()) if (Listener.Alive(l)) l(arg); }
     }
 }
 

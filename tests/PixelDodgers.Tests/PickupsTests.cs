@@ -109,12 +109,15 @@ namespace PixelDodgers.Tests
             PDSaveManager.SaveData();
             game.Restart();
             Assert.Equal(MapController.MAP_NAME.SPACE, MapController.Instance.CurrentMap);
-            round = game.Play(1, true);
-            round.gotStar = true; // kept safe from the space laser meanwhile
+            round = game.Play(1);
+            round.gotStar = true; // kept safe from the space laser and the fireballs meanwhile
             var portal = PickupsManager.Instance.Portal;
             Assert.True(game.WaitUntil(() => portal.gameObject.activeSelf, 25));
             MoveTo(game, round, SquareOf(portal.transform.position));
             Assert.True(round.isWarping);
+            game.Run("wait 1");
+            Assert.True(CameraFilterPack_Pixel_Pixelisation.ChangePixel > 10);
+            Assert.Empty(round.dodgers);
             Assert.True(game.WaitUntil(() => !round.isWarping, 10));
             Assert.NotEqual(MapController.MAP_NAME.SPACE, MapController.Instance.CurrentMap);
             Assert.Equal(1, EventTracker.PortalsUsedTotal);

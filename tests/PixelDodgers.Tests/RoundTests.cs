@@ -40,8 +40,11 @@ namespace PixelDodgers.Tests
             round.AwardStar();
             int coins = PDSaveManager.Coins;
             Assert.True(game.WaitUntil(() => round.isGameOver, 180));
-            float time = Mathf.Floor(round.timer);
+            float time = Mathf.Floor(round.timer), death = Time.time;
+            Assert.True(game.WaitUntil(() => Time.time >= death + 2.2f, 10));
+            Assert.Empty(round.dodgers);
             game.Run("wait 12");
+            Assert.DoesNotContain("ERROR", game.Output);
             Assert.Equal(coins + 2 * 2, PDSaveManager.Coins);
             Assert.Contains("GameOverCounterCounter \"4\"", game.Screen());
             Assert.Equal(time, PDSaveManager.topTimeMapSunset);
@@ -54,6 +57,13 @@ namespace PixelDodgers.Tests
             Assert.Equal(coins + 4, PDSaveManager.Coins);
             Assert.Null(GameObject.Find("ActiveHolder"));
             Assert.False(game.Get<EndlessDodge>().gameObject.activeSelf);
+
+            // The round after the reload starts as the first did
+            game.Run("call MainMenuUI.TapToStart", "wait 3");
+            string screen = game.Screen();
+            Assert.Contains("PixelDodgeUI/game_ui/Heart3 <heart_full>", screen);
+            Assert.DoesNotContain("main_title_ui", screen);
+            Assert.DoesNotContain("EXCEPTION", game.Output);
         }
 
         [Fact]

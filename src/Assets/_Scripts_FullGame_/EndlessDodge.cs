@@ -1138,7 +1138,7 @@ public class EndlessDodge : MonoBehaviour
             }
 
             Invoke("SlowMotion", MOVE_SPEED);
-            Invoke("RemoveObjectsAfterDeath", 2f);
+            Invoke("RemoveDodgersOnScreen", 2f);
 
             SoundController.Instance.PlayEffect(SoundController.Instance.snd_death, 1f, 1f);
 
