@@ -39,7 +39,7 @@ namespace Player
         static Button ButtonObj(string name, Transform parent, string text = null, bool active = true)
         {
             var b = Comp<Button>(name, parent, active, typeof(Image));
-            if (text != null) Label("Text", b.transform, text);
+            if (text != null) Label("Text", b.transform, text).gameObject.AddComponent<TranslateText>();
             return b;
         }
         // Five stars in a row, each with a child (its shine or particles)
@@ -210,7 +210,7 @@ namespace Player
             Placed(eye, -196, 120);
             Obj("Body", eye.transform, true, typeof(SpriteRenderer));
             var laser = Obj("eye", eye.transform, false);
-            laser.transform.localPosition = At(0, -380);
+            laser.transform.localPosition = At(0, -120);
             Collider(laser, 60, 760);
             Clips(eye.gameObject, new AnimationClip("dead_eye_laser").Key(0, "eye", true), new AnimationClip("dead_eye").Key(0, "eye", false));
             Comp<Meteor>("Meteor", space, true, typeof(SpriteRenderer)).speed = 300;
@@ -350,21 +350,30 @@ namespace Player
             ui.GameOverButtons = Obj("GameOverButtons", over.transform, false).transform;
             over.GetComponent<GameOverUI>().ButtonPlay = ButtonObj("ButtonPlay", ui.GameOverButtons, "play");
             ButtonObj("ButtonShare", ui.GameOverButtons, "share");
-            ui.GameOverMessage = Obj("GameOverMessage", over.transform, true, typeof(Animator)).transform;
+            ui.GameOverMessage = Obj("GameOverMessage", over.transform, false, typeof(Animator)).transform;
+            Clips(ui.GameOverMessage.gameObject, new AnimationClip("show").Key(0, "", true), new AnimationClip("hide").Key(0, "", false));
             ui.GameOverMessage3Stars = Label("GameOverMessage3Stars", ui.GameOverMessage, "get 3 stars to unlock the next world", false).transform;
             ui.GameOverMessageUnlocked = Obj("GameOverMessageUnlocked", ui.GameOverMessage, false).transform;
             ui.GameOverMessageUnlockedImage = Comp<Image>("GameOverMessageUnlockedImage", ui.GameOverMessageUnlocked);
             ui.GameOverMessageUnlockedSprites = Enumerable.Range(0, 11).Select(i => Art("unlocked_" + (i == 10 ? "UNIVERSAL" : MapController.GetMapName(i + 1).ToString()))).ToArray();
             ui.ButtonContinueGameOverMessage = ButtonObj("ButtonContinueGameOverMessage", ui.GameOverMessage, "continue");
             var banners = Comp<BannerSystem>("BannerSystem", over.transform);
+            Transform banner = null; // a part sits inside the banner declared before it
             foreach (var f in typeof(BannerSystem).GetFields().Where(f => f.FieldType == typeof(GameObject)))
-                f.SetValue(banners, Obj(f.Name, banners.transform, false, f.Name.Contains("Button") ? new[] { typeof(Image), typeof(Button) } : new Type[0]));
+            {
+                var go = Obj(f.Name, f.Name.StartsWith("Banner") ? banners.transform : banner, false, f.Name.Contains("Button") ? new[] { typeof(Image), typeof(Button) } : new Type[0]);
+                if (f.Name.StartsWith("Banner")) banner = go.transform;
+                f.SetValue(banners, go);
+            }
+            banners.WinAPrizeFirstPriceInButton = Obj("WinAPrizeFirstPriceInButton", banners.BannerBottomWinAPrice.transform).transform;
             banners.EarnCoinsText = Label("EarnCoinsText", banners.BannerTopEarnCoins.transform, "earn coins");
             banners.GiftTimeText = Label("GiftTimeText", banners.BannerMiddleGiftTime.transform, "");
             banners.MissionText = Label("MissionText", banners.BannerMiddleMission.transform, "");
             banners.WinAPrizeText = Label("WinAPrizeText", banners.BannerBottomWinAPrice.transform, "win a prize");
             var track = Comp<FacebookBannerTrack>("FacebookBannerTrack", banners.transform, false, typeof(TrackAnimator));
             track.GetComponent<TrackAnimator>().background = Obj("background", track.transform).transform;
+            track.ConnectContainer = Obj("ConnectContainer", track.transform).transform;
+            track.ConnectPriceInButton = Obj("ConnectPriceInButton", track.ConnectContainer).transform;
             track.FriendsContainer = Obj("FriendsContainer", track.transform).transform;
             track.FriendBoxes = Enumerable.Range(1, 5).Select(i =>
             {
@@ -409,7 +418,8 @@ namespace Player
             store.TextCoins = Label("TextCoins", store.transform, "0", true);
             store.TextName = Label("TextName", store.transform, "", true);
             store.TextLevel = Label("TextLevel", store.transform, "", true);
-            store.TextUnlocked = Label("TextUnlocked", store.transform, "", false);
+            store.TextUnlocked = Label("TextUnlocked", store.transform, "locked", false);
+            store.TextUnlocked.gameObject.AddComponent<TranslateText>();
             store.ButtonPlay = ButtonObj("ButtonPlay", store.transform, "play", true).transform;
             store.ButtonPurchase = ButtonObj("ButtonPurchase", store.transform, null, true).transform;
             store.TextButtonPurchase = Label("TextButtonPurchase", store.ButtonPurchase, "buy", true);
@@ -462,7 +472,7 @@ namespace Player
             prize.openBtn = ButtonObj("openBtn", prize.transform, "open", true).gameObject;
             prize.BtnBack = ButtonObj("BtnBack", prize.transform, "back", true).transform;
             prize.Ball4 = Obj("Ball4", prize.transform, false, typeof(Image), typeof(WinAPrizeBallDown)).transform;
-            Clips(prize.Ball4.gameObject, new AnimationClip("down").Event(1f, "TriggerBallJump")).defaultClip = "down";
+            Clips(prize.Ball4.gameObject, new AnimationClip("down").Event(1f, "TriggerBallJump").Event(1f, "DisableBall")).defaultClip = "down";
             prize.Ball4Open = Obj("Ball4Open", prize.transform, true, typeof(Image), typeof(WinAPrizeBallJump)).transform;
             Clips(prize.Ball4Open.gameObject, new AnimationClip("explode").Event(1f, "TriggerWinScreen"));
             prize.BgPrize = Obj("BgPrize", prize.transform, false).transform;
@@ -514,12 +524,13 @@ namespace Player
             Setting<SettingsButtonLanguage>("language");
             Setting<SettingsButtonRate>("rate us");
             Setting<SettingsButtonRestore>("restore");
-            Setting<SettingsButtonCredits>("credits");
+            Comp<Text>("Text", ButtonObj("ButtonCredits", buttons).transform, true, typeof(TranslateText)).text = "credits";
             var facebook = buttons.GetComponentInChildren<SettingsButtonFacebook>(true);
             facebook.textButton = facebook.GetComponentInChildren<Text>(true);
-            var credits = buttons.GetComponentInChildren<SettingsButtonCredits>(true);
+            var credits = Comp<SettingsButtonCredits>("SettingsButtonCredits", settings); // stays on while the credits show
             credits.ButtonsContainer = buttons;
             credits.CreditsContainer = Obj("CreditsContainer", settings, false).transform;
+            credits.user_id_text = Label("user_id_text", credits.CreditsContainer, "UID: ");
             manager.DefaultGamepadSelectionSettingsCredits = ButtonObj("ButtonBack", credits.CreditsContainer, "back", true);
             manager.DefaultGamepadSelectionSettings = buttons.GetChild(0).GetComponent<Button>();
             ButtonObj("ButtonClose", settings, "close", true);
@@ -550,7 +561,9 @@ namespace Player
                         if (t != typeof(GameObject) && !typeof(Transform).IsAssignableFrom(t)) types.Add(t);
                         else types.Add(typeof(Animator));
                         if ((t == typeof(GameObject) || t == typeof(Transform)) && (f.Name.EndsWith("Button") || f.Name.EndsWith("Btn")) && !f.Name.EndsWith("InButton")) types.AddRange(new[] { typeof(Image), typeof(Button) });
-                        GameObject child = Obj(f.Name, c.transform, true, types.Distinct().ToArray());
+                        // A price's amount sits inside its price mark
+                        Transform parent = f.Name.EndsWith("Amount") && c.GetType().GetField(f.Name[..^6])?.GetValue(c) is Transform mark ? mark : c.transform;
+                        GameObject child = Obj(f.Name, parent, true, types.Distinct().ToArray());
                         f.SetValue(c, t == typeof(GameObject) ? child : (object)child.GetComponent(t));
                     }
                     else if (t == typeof(Sprite)) f.SetValue(c, Art(f.Name));

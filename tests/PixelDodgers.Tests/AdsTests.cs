@@ -30,11 +30,14 @@ namespace PixelDodgers.Tests
         {
             using var game = new Game();
             game.Die();
+            BannerSystem.Instance.ShowTrackEarnCoins();
+            Assert.Contains("BannerTopEarnCoins/EarnCoinsButton", game.Screen());
             game.Run("call BannerSystem.ShowVideoEarnCoins", "wait 6");
             var gift = game.Get<GiftBoxUI>();
             Assert.True(gift.gameObject.activeInHierarchy);
             Assert.Equal(GiftBoxUI.GIFT_TYPE.VIDEO, gift.Source);
             Assert.Equal(1, EventTracker.VideosPlayedForCoins);
+            Assert.DoesNotContain("EarnCoinsButton", game.Screen());
         }
 
         [Fact]

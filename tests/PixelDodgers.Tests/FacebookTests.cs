@@ -28,7 +28,9 @@ namespace PixelDodgers.Tests
             PDSaveManager.topTimeMapSunset = 42;
             Connect(game);
             Assert.Equal(100, PDSaveManager.Coins);
-            Assert.Contains("SettingsButtonFacebook/Text \"logout\"", game.Screen());
+            string screen = game.Screen();
+            Assert.Contains("SettingsButtonFacebook/Text \"logout\"", screen);
+            Assert.DoesNotContain("+100", screen);
             Assert.Equal(42, ScoresTable.Get("1")["SUNSET"]);
             Assert.Equal(0, ScoresTable.Get("1")["JUMPER"]);
 

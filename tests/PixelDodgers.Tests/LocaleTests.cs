@@ -16,12 +16,16 @@ namespace PixelDodgers.Tests
             string screen = game.Screen();
             Assert.Contains("SettingsButtonSound/Text \"sonido sí\"", screen);
             Assert.Contains("SettingsButtonLanguage/Icon <img_spa>", screen);
+            Assert.Contains("SettingsUI/ButtonClose/Text \"cerrar\"", screen);
             game.Run("call PixelDodgeManager.HideSettings", "wait 1");
             Assert.Contains("MainMenuUI/StartButton/Text \"toca para empezar\"", game.Screen());
             game.Run("call PixelDodgeManager.ShowStore", "wait 1");
             screen = game.Screen();
             Assert.Contains("StoreUINew/TextLevel \"nivel 1\"", screen);
             Assert.Contains("PowerupBox1/NameText \"encantador\"", screen);
+            Assert.Contains("PowerupBox1/ButtonPurchase/Text \"mejorar\"", screen);
+            game.Run("call StoreUINew.NextCharacterRight", "wait 1");
+            Assert.Contains("StoreUINew/TextUnlocked \"bloqueado\"", game.Screen());
 
             game.Restart();
             Assert.Equal(SystemLanguage.Spanish, MyboxLocaleController.Instance.Language);

@@ -46,7 +46,9 @@ namespace PixelDodgers.Tests
             game.Run("wait 12");
             Assert.DoesNotContain("ERROR", game.Output);
             Assert.Equal(coins + 2 * 2, PDSaveManager.Coins);
-            Assert.Contains("GameOverCounterCounter \"4\"", game.Screen());
+            string screen = game.Screen();
+            Assert.Contains("GameOverCounterCounter \"4\"", screen);
+            Assert.DoesNotContain("WinAPrizeFirstPriceInButton", screen);
             Assert.Equal(time, PDSaveManager.topTimeMapSunset);
             Assert.Equal(2, PDSaveManager.map1Stars);
             Assert.Equal((long)time, GooglePlayGames.PlayGamesPlatform.Instance.Load().Scores[Leaderboards.GetLeaderboardIdByMapName(MapController.MAP_NAME.SUNSET, false)]);
@@ -60,7 +62,7 @@ namespace PixelDodgers.Tests
 
             // The round after the reload starts as the first did
             game.Run("call MainMenuUI.TapToStart", "wait 3");
-            string screen = game.Screen();
+            screen = game.Screen();
             Assert.Contains("PixelDodgeUI/game_ui/Heart3 <heart_full>", screen);
             Assert.DoesNotContain("main_title_ui", screen);
             Assert.DoesNotContain("EXCEPTION", game.Output);

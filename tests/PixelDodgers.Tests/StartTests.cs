@@ -59,8 +59,10 @@ namespace PixelDodgers.Tests
             Assert.DoesNotContain("SettingsButtonRestore", screen);
             Assert.Contains("OpenURL: market://details?id=com.rentalia.pixeldodgers", game.Run("call SettingsButtonRate.Rate", "wait 1"));
             game.Run("call SettingsButtonCredits.ShowCredits", "wait 1");
-            Assert.Contains("SettingsUI/CreditsContainer", game.Screen());
-            game.Run("call SettingsButtonCredits.HideCredits", "wait 1", "call PixelDodgeManager.HideSettings", "wait 1");
+            Assert.Contains("SettingsUI/CreditsContainer/user_id_text \"UID: \"", game.Screen());
+            game.Run("call SettingsButtonCredits.HideCredits", "wait 1");
+            Assert.Contains("SettingsNormal/SettingsButtonSound", game.Screen());
+            game.Run("call PixelDodgeManager.HideSettings", "wait 1");
             Assert.DoesNotContain("SettingsUI", game.Screen());
             Assert.Contains("MainMenuUI/StartButton", game.Screen());
 

@@ -101,7 +101,9 @@ namespace PixelDodgers.Tests
             Assert.Equal(1, PDSaveManager.prizedUnlocked);
             var prize = CharacterControl.Instance.Characters.Select(c => c.GetComponent<DodgerPlayer>().Type)
                 .Single(t => t != CharacterControl.CHARACTERS.JERRY && t != CharacterControl.CHARACTERS.JERI && CharacterControl.Instance.IsCharacterUNLocked(t));
-            Assert.Contains("new character!", game.Screen());
+            string screen = game.Screen();
+            Assert.Contains("new character!", screen);
+            Assert.DoesNotContain("WinAPrizeUI/Ball4\n", screen);
             game.Run("call WinAPrizeUI.StartWithPlayer", "wait 1");
             Assert.Equal(prize, CharacterControl.Instance.CurrentCharacter.Type);
             Assert.True(PixelDodgeManager.Instance.StoreUI.gameObject.activeInHierarchy);
@@ -146,7 +148,10 @@ namespace PixelDodgers.Tests
             Assert.Equal(mission.MissionGold, PDSaveManager.currentMissionGoldCount);
             round.AwardLaser();
             game.Run("wait 8", "call PixelDodgeUI.ContinueFromGameOverMessage", "wait 1");
-            Assert.Contains("MissionText \"5/5 coins\"", game.Screen());
+            string screen = game.Screen();
+            Assert.Contains("MissionText \"5/5 coins\"", screen);
+            Assert.Contains("BannerMiddleMission/MissionCrossLine", screen);
+            Assert.DoesNotContain("GameOverMessage", screen);
             game.Run("call BannerSystem.BannerMissionGiftClick", "wait 1", "call GiftBoxUI.OpenBox", "wait 1");
             Assert.True(mission.IsCompleted);
             Assert.True(mission.WasRewardCollected);
