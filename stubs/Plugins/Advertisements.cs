@@ -25,16 +25,7 @@ namespace UnityEngine.Advertisements
             if (!IsReady(placementId)) { options?.resultCallback?.Invoke(ShowResult.Failed); return; }
             isShowing = true;
             Debug.Log("UNITY ADS playing video " + placementId);
-            var player = new GameObject("UnityAdsPlayer").AddComponent<Player>();
-            Object.DontDestroyOnLoad(player.gameObject);
-            player.done = () => { isShowing = false; Object.Destroy(player.gameObject); options?.resultCallback?.Invoke(ShowResult.Finished); };
-            player.Invoke("End", VideoLength);
-        }
-
-        class Player : MonoBehaviour
-        {
-            internal Action done;
-            void End() => done();
+            Engine.After("UnityAdsPlayer", VideoLength, () => { isShowing = false; options?.resultCallback?.Invoke(ShowResult.Finished); });
         }
     }
 }

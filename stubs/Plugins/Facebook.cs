@@ -1,6 +1,7 @@
 // Stand-in for the Facebook SDK (Facebook.Unity), a sign-in service: the login is the profile kept in a local file,
 // facebook.json under persistentDataPath ({"me": {id, name, picture}, "friends": [...]}); FB.API answers the two
-// Graph queries that the game makes, in the Graph shape, from that file. No file: the login is cancelled.
+// Graph queries that the game makes, in the Graph shape, from that file. No file: the login is cancelled. The login is
+// kept, as the SDK keeps its access token, in facebook_login beside it until LogOut.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -32,6 +33,7 @@ namespace Facebook.Unity
         public static bool IsInitialized { get; private set; }
         public static bool IsLoggedIn { get; private set; }
         internal static void Reset() => IsInitialized = IsLoggedIn = false;
+        static string LoginFile => Path.Combine(Application.persistentDataPath, "facebook_login");
 
         static JsonNode Profile()
         {
@@ -42,17 +44,19 @@ namespace Facebook.Unity
         public static void Init(InitDelegate onInitComplete = null, HideUnityDelegate onHideUnity = null, string authResponse = null)
         {
             IsInitialized = true;
+            IsLoggedIn = File.Exists(LoginFile);
             onInitComplete?.Invoke();
         }
 
         public static void LogInWithReadPermissions(IEnumerable<string> permissions = null, FacebookDelegate<ILoginResult> callback = null)
         {
             IsLoggedIn = Profile() != null;
+            if (IsLoggedIn) File.WriteAllText(LoginFile, (string)Profile()["me"]["id"]);
             Debug.Log(IsLoggedIn ? "FB stand-in: logged in as " + Profile()["me"]?["name"] : "FB stand-in: no facebook.json, login cancelled");
             callback?.Invoke(new Result { Cancelled = !IsLoggedIn, RawResult = IsLoggedIn ? "{}" : "{\"cancelled\":true}" });
         }
 
-        public static void LogOut() => IsLoggedIn = false;
+        public static void LogOut() { IsLoggedIn = false; File.Delete(LoginFile); }
 
         public static void API(string query, HttpMethod method, FacebookDelegate<IGraphResult> callback = null, IDictionary<string, string> formData = null)
         {

@@ -36,6 +36,21 @@ namespace UnityEngine
             GooglePlayGames.PlayGamesPlatform.Instance.Reset(); UI.Selectable.Reset();
         }
 
+        /// <summary>For a service's stand-in: calls back after that much game time, from a hidden object that outlives scenes.</summary>
+        internal static void After(string name, float seconds, Action done)
+        {
+            var later = new GameObject(name).AddComponent<Later>();
+            Object.DontDestroyOnLoad(later.gameObject);
+            later.done = done;
+            later.Invoke("End", seconds);
+        }
+
+        class Later : MonoBehaviour
+        {
+            internal Action done;
+            void End() { Destroy(gameObject); done(); }
+        }
+
         internal static void Register(GameObject g) => objects.Add(g);
         /// <summary>Every component of that type in the scene, on screen or not.</summary>
         public static IEnumerable<Component> SceneComponents(Type type) => SceneObjects().SelectMany(g => g.components).Where(c => type.IsInstanceOfType(c) && !c.destroyed).ToList();

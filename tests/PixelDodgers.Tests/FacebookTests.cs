@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.IO;
+using Facebook.Unity;
 using UnityEngine;
 using Xunit;
 
@@ -37,27 +38,36 @@ namespace PixelDodgers.Tests
             game.Run("call SettingsButtonFacebook.Toggle", "wait 1");
             Assert.Null(FacebookController.Instance.MyProfile);
             Assert.Contains("SettingsButtonFacebook/Text \"connect\"", game.Screen());
-            game.Run("call SettingsButtonFacebook.Toggle", "wait 1");
-            Assert.Equal(100, PDSaveManager.Coins);
+            game.Restart();
+            Assert.False(FB.IsLoggedIn);
+            int coins = PDSaveManager.Coins;
+            Connect(game);
+            Assert.True(FB.IsLoggedIn);
+            Assert.Equal(coins, PDSaveManager.Coins);
         }
 
         [Fact]
-        public void AFriendsScoreIsShownInTheTrackAndAsTheLeader()
+        public void AConnectFromTheTrackShowsTheFriendsTimesAndTheNextRunIsLoggedInWithItsLeader()
         {
             using var game = new Game();
             Profile(game);
             ScoresTable.Put("2", new Dictionary<string, int> { ["SUNSET"] = 77, ["JUMPER"] = 5 });
-            Connect(game);
-            Assert.Equal(77, FacebookController.Instance.FacebookFriends[0].Scores["SUNSET"]);
-            game.Run("call PixelDodgeManager.HideSettings", "wait 1", "call MainMenuUI.NextMap", "wait 1", "call MainMenuUI.PreviousMap", "wait 1");
-            Assert.Contains("MainMenuUI/FacebookLeader/FacebookLeaderAvatar", game.Screen());
-
             game.Die();
             BannerSystem.Instance.BannerBottomFacebook.gameObject.SetActive(true);
+            Assert.Contains("ConnectContainer/ConnectPriceInButton/ConnectPriceInButtonAmount \"+100\"", game.Screen());
+            game.Run("call FacebookBannerTrack.Connect", "wait 3");
             string screen = game.Screen();
             Assert.Contains("FriendBox2/Name \"Bob Friend\"", screen);
             Assert.Contains("FriendBox2/Score \"77\"", screen);
             Assert.Contains("FriendBox1/Name \"Ana Dodger\"", screen);
+            Assert.DoesNotContain("Loader", screen);
+            Assert.DoesNotContain("+100", screen);
+
+            game.Restart();
+            Assert.True(FB.IsLoggedIn);
+            game.Run("wait 2");
+            Assert.Equal(77, FacebookController.Instance.FacebookFriends[0].Scores["SUNSET"]);
+            Assert.Contains("MainMenuUI/FacebookLeader/FacebookLeaderAvatar", game.Screen());
         }
 
         [Fact]

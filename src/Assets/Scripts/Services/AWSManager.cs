@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 
 public class AWSManager : MonoBehaviour
@@ -33,13 +34,15 @@ public class AWSManager : MonoBehaviour
 
 	public void GetFacebookScores()
 	{
-		foreach (FacebookUser friend in FacebookController.Instance.FacebookFriends)
+		ScoresTable.Query(FacebookController.Instance.FacebookFriends.Select(friend => friend.id), OnScoresRetrieved);
+	}
+
+	// The server's answer: the friends' scores that it holds
+	void OnScoresRetrieved(Dictionary<string, Dictionary<string, int>> scores)
+	{
+		foreach (KeyValuePair<string, Dictionary<string, int>> friend in scores)
 		{
-			Dictionary<string, int> scores = ScoresTable.Get(friend.id);
-			if (scores != null)
-			{
-				FacebookController.Instance.UpdateScoreById(friend.id, scores);
-			}
+			FacebookController.Instance.UpdateScoreById(friend.Key, friend.Value);
 		}
 		EventManager.TriggerEvent("AWSScoresRetrieved", new GameEventArg());
 	}
