@@ -156,6 +156,24 @@ namespace PixelDodgers.Tests
             Assert.True(mission.IsCompleted);
             Assert.True(mission.WasRewardCollected);
             Assert.NotSame(mission, MissionManager.Instance.CurrentMission);
+
+            // The last mission pays once; then no mission is current and pickups count for none
+            var missions = MissionManager.Instance.AvailableMissions;
+            foreach (var m in missions) { m.IsCompleted = m.WasRewardCollected = m != missions[18]; m.SaveMissionData(); }
+            game.Restart();
+            mission = MissionManager.Instance.CurrentMission;
+            round = game.Play(0, true);
+            for (int i = 0; i < mission.MissionGold; i++) round.AwardCoin(1);
+            round.AwardLaser();
+            game.Run("wait 8", "call PixelDodgeUI.ContinueFromGameOverMessage", "wait 1", "call BannerSystem.HandleMissionReceived");
+            Assert.Contains("MissionText \"15/15 coins\"", game.Screen());
+            game.Run("call BannerSystem.BannerMissionGiftClick", "wait 1", "call GiftBoxUI.OpenBox", "wait 1");
+            Assert.True(mission.WasRewardCollected);
+            Assert.Null(MissionManager.Instance.CurrentMission);
+            game.Restart();
+            game.Play(0, true).AwardCoin(1);
+            Assert.False(MissionManager.Instance.IsMissionAvailableToShow());
+            Assert.DoesNotContain("EXCEPTION", game.Output);
         }
 
         [Fact]

@@ -60,7 +60,10 @@ public class MissionManager : MonoBehaviour
 				WonMission = missionV;
 			}
 		}
-		Debug.Log((object)("MISSION: " + CurrentMission.MissionType.ToString() + " " + CurrentMission.MissionGold));
+		if (CurrentMission != null)
+		{
+			Debug.Log((object)("MISSION: " + CurrentMission.MissionType.ToString() + " " + CurrentMission.MissionGold));
+		}
 	}
 
 	public bool IsMissionAvailableToShow()
@@ -118,13 +121,14 @@ public class MissionManager : MonoBehaviour
 
 	private void CheckMissionCompleted()
 	{
-		if (PDSaveManager.currentMissionGoldCount >= CurrentMission.MissionGold)
+		if (CurrentMission != null && PDSaveManager.currentMissionGoldCount >= CurrentMission.MissionGold)
 		{
 			CurrentMission.IsCompleted = true;
 			if (WonMission == null)
 			{
 				WonMission = CurrentMission;
 			}
+			CurrentMission = null;
 			MissionV2[] availableMissions = AvailableMissions;
 			foreach (MissionV2 missionV in availableMissions)
 			{
@@ -140,7 +144,7 @@ public class MissionManager : MonoBehaviour
 	private void MissionCoinReceived(GameEventArg e)
 	{
 		PDGameCoinEvent pDGameCoinEvent = e as PDGameCoinEvent;
-		if (CurrentMission.MissionType == MissionV2.MISSION_TYPE.COINS)
+		if (CurrentMission != null && CurrentMission.MissionType == MissionV2.MISSION_TYPE.COINS)
 		{
 			PDSaveManager.currentMissionGoldCount += pDGameCoinEvent.amount;
 		}
@@ -149,7 +153,7 @@ public class MissionManager : MonoBehaviour
 	private void MissionPortalReceived(GameEventArg e)
 	{
 		PDGameCoinEvent pDGameCoinEvent = e as PDGameCoinEvent;
-		if (CurrentMission.MissionType == MissionV2.MISSION_TYPE.PORTALS)
+		if (CurrentMission != null && CurrentMission.MissionType == MissionV2.MISSION_TYPE.PORTALS)
 		{
 			PDSaveManager.currentMissionGoldCount += pDGameCoinEvent.amount;
 		}
@@ -158,7 +162,7 @@ public class MissionManager : MonoBehaviour
 	private void MissionHeartReceived(GameEventArg e)
 	{
 		PDGameCoinEvent pDGameCoinEvent = e as PDGameCoinEvent;
-		if (CurrentMission.MissionType == MissionV2.MISSION_TYPE.HEARTS)
+		if (CurrentMission != null && CurrentMission.MissionType == MissionV2.MISSION_TYPE.HEARTS)
 		{
 			PDSaveManager.currentMissionGoldCount += pDGameCoinEvent.amount;
 		}
@@ -167,7 +171,7 @@ public class MissionManager : MonoBehaviour
 	private void MissionShieldReceived(GameEventArg e)
 	{
 		PDGameCoinEvent pDGameCoinEvent = e as PDGameCoinEvent;
-		if (CurrentMission.MissionType == MissionV2.MISSION_TYPE.SHIELD)
+		if (CurrentMission != null && CurrentMission.MissionType == MissionV2.MISSION_TYPE.SHIELD)
 		{
 			PDSaveManager.currentMissionGoldCount += pDGameCoinEvent.amount;
 		}
@@ -176,7 +180,7 @@ public class MissionManager : MonoBehaviour
 	private void MissionChestReceived(GameEventArg e)
 	{
 		PDGameCoinEvent pDGameCoinEvent = e as PDGameCoinEvent;
-		if (CurrentMission.MissionType == MissionV2.MISSION_TYPE.CHESTS)
+		if (CurrentMission != null && CurrentMission.MissionType == MissionV2.MISSION_TYPE.CHESTS)
 		{
 			PDSaveManager.currentMissionGoldCount += pDGameCoinEvent.amount;
 		}
@@ -185,7 +189,7 @@ public class MissionManager : MonoBehaviour
 	private void MissionBadShroomReceived(GameEventArg e)
 	{
 		PDGameCoinEvent pDGameCoinEvent = e as PDGameCoinEvent;
-		if (CurrentMission.MissionType == MissionV2.MISSION_TYPE.BAD_MUSHROOM)
+		if (CurrentMission != null && CurrentMission.MissionType == MissionV2.MISSION_TYPE.BAD_MUSHROOM)
 		{
 			PDSaveManager.currentMissionGoldCount += pDGameCoinEvent.amount;
 		}
@@ -194,7 +198,7 @@ public class MissionManager : MonoBehaviour
 	private void MissionGoldShroomReceived(GameEventArg e)
 	{
 		PDGameCoinEvent pDGameCoinEvent = e as PDGameCoinEvent;
-		if (CurrentMission.MissionType == MissionV2.MISSION_TYPE.GOLD_MUSHROOM)
+		if (CurrentMission != null && CurrentMission.MissionType == MissionV2.MISSION_TYPE.GOLD_MUSHROOM)
 		{
 			PDSaveManager.currentMissionGoldCount += pDGameCoinEvent.amount;
 		}
@@ -203,7 +207,7 @@ public class MissionManager : MonoBehaviour
 	private void MissionFreezeReceived(GameEventArg e)
 	{
 		PDGameCoinEvent pDGameCoinEvent = e as PDGameCoinEvent;
-		if (CurrentMission.MissionType == MissionV2.MISSION_TYPE.FREEZES)
+		if (CurrentMission != null && CurrentMission.MissionType == MissionV2.MISSION_TYPE.FREEZES)
 		{
 			PDSaveManager.currentMissionGoldCount += pDGameCoinEvent.amount;
 		}
@@ -212,7 +216,7 @@ public class MissionManager : MonoBehaviour
 	private void MissionDodgeReceived(GameEventArg e)
 	{
 		PDGameCoinEvent pDGameCoinEvent = e as PDGameCoinEvent;
-		if (CurrentMission.MissionType == MissionV2.MISSION_TYPE.DODGES)
+		if (CurrentMission != null && CurrentMission.MissionType == MissionV2.MISSION_TYPE.DODGES)
 		{
 			PDSaveManager.currentMissionGoldCount += pDGameCoinEvent.amount;
 		}
