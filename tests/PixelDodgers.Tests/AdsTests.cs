@@ -66,6 +66,16 @@ namespace PixelDodgers.Tests
             PlayerPrefs.SetString("LIMITED_OFFER_30MIN_RUNNING_TIME_START", DateTime.Now.AddMinutes(-11).Ticks.ToString());
             Assert.True(PixelDodgeManager.Instance.Check30MinBenefitsEnded());
             Assert.Equal(0, PowerupsController.Instance.GetPowerupsPurchasedCount(CharacterControl.CHARACTERS.JERRY));
+
+            // An offer that ends while another character is chosen leaves that one's powerups in play
+            PDSaveManager.Coins = 125;
+            game.Run("call StoreUINew.PurchasePowerup 1", "call StoreUINew.PlayLimitedTimeOffer", "wait 6");
+            for (int i = 0; i < 40 && CharacterControl.Instance.CurrentCharacter.Type != CharacterControl.CHARACTERS.JERI; i++) game.Run("call StoreUINew.NextCharacterRight", "wait 0.5");
+            game.Run("call StoreUINew.Play", "wait 1");
+            PlayerPrefs.SetString("LIMITED_OFFER_30MIN_RUNNING_TIME_START", DateTime.Now.AddMinutes(-11).Ticks.ToString());
+            Assert.True(PixelDodgeManager.Instance.Check30MinBenefitsEnded());
+            Assert.Equal(1, PowerupsController.Instance.GetPowerupsPurchasedCount(CharacterControl.CHARACTERS.JERRY));
+            Assert.Empty(PowerupsController.Instance.PowerupsForCurrentCharacter);
         }
 
         [Fact]

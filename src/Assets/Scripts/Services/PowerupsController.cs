@@ -137,7 +137,7 @@ public class PowerupsController : MonoBehaviour {
         }
 
         PlayerPrefs.Save();
-        LoadCharacterPowerups(character.Type);
+        LoadCharacterPowerups(CharacterControl.Instance.CurrentCharacter.Type);
     }
 
     public void Upgrade30MinBenefits()
