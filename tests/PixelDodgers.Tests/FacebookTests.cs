@@ -9,13 +9,13 @@ namespace PixelDodgers.Tests
     // Facebook friends on the sign-in stand-in, AWSManager's scores table and the banners' Facebook track.
     public class FacebookTests
     {
-        static void Profile(Game game)
+        static void Profile(Game game, string friend = "Bob Friend")
         {
             string picture = Path.Combine(game.Data, "picture.png");
             File.WriteAllBytes(picture, new Texture2D(64, 64).EncodeToPNG());
             File.WriteAllText(Path.Combine(game.Data, "facebook.json"),
                 "{\"me\": {\"id\": \"1\", \"name\": \"Ana Dodger\", \"picture\": \"" + picture + "\"}," +
-                " \"friends\": [{\"id\": \"2\", \"name\": \"Bob Friend\", \"picture\": \"" + picture + "\"}]}");
+                " \"friends\": [{\"id\": \"2\", \"name\": \"" + friend + "\", \"picture\": \"" + picture + "\"}]}");
         }
 
         static void Connect(Game game) =>
@@ -50,14 +50,14 @@ namespace PixelDodgers.Tests
         public void AConnectFromTheTrackShowsTheFriendsTimesAndTheNextRunIsLoggedInWithItsLeader()
         {
             using var game = new Game();
-            Profile(game);
+            Profile(game, "Bartholomewsonnyboy Friend");
             ScoresTable.Put("2", new Dictionary<string, int> { ["SUNSET"] = 77, ["JUMPER"] = 5 });
             game.Die();
             BannerSystem.Instance.BannerBottomFacebook.gameObject.SetActive(true);
             Assert.Contains("ConnectContainer/ConnectPriceInButton/ConnectPriceInButtonAmount \"+100\"", game.Screen());
             game.Run("call FacebookBannerTrack.Connect", "wait 3");
             string screen = game.Screen();
-            Assert.Contains("FriendBox2/Name \"Bob Friend\"", screen);
+            Assert.Contains("FriendBox2/Name \"Bartholomewsonnyboy \"", screen);
             Assert.Contains("FriendBox2/Score \"77\"", screen);
             Assert.Contains("FriendBox1/Name \"Ana Dodger\"", screen);
             Assert.DoesNotContain("Loader", screen);

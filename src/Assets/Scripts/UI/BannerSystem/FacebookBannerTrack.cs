@@ -53,7 +53,7 @@ public class FacebookBannerTrack : MonoBehaviour
 				int secondWordMax = 9 + remainingOverhead;
 				if(list[1].Length > secondWordMax)
 				{
-					final += list[1].Substring(0, secondWordMax - 1);
+					final += list[1].Substring(0, Mathf.Max(0, secondWordMax - 1));
 				}
 				else
 				{
