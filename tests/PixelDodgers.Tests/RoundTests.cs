@@ -98,6 +98,18 @@ namespace PixelDodgers.Tests
         }
 
         [Fact]
+        public void AQuintupleSpawnSendsMoreThanOneFireball()
+        {
+            using var game = new Game();
+            var round = game.Play(3, true);
+            round.levelDifficulty.ChanceQuintupleSpawn = 100;
+            round.levelDifficulty.ChanceSpawnMiscEffect = 0;
+            round.levelDifficulty.TimeBetweenSpawns = 1;
+            Assert.True(game.WaitUntil(() => round.dodgers.Count > 0, 3));
+            Assert.InRange(round.dodgers.Count, 4, 5);
+        }
+
+        [Fact]
         public void AFrozenCharacterDoesNotMove()
         {
             using var game = new Game();

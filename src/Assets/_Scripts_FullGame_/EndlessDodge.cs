@@ -2132,13 +2132,21 @@ public class EndlessDodge : MonoBehaviour
 
             int chanceSpawnType = UnityEngine.Random.Range(0, 100) + 1;
 
-            if (chanceSpawnType > levelDifficulty.ChanceQuintupleSpawn + levelDifficulty.ChanceCuadripleSpawn &&
-                chanceSpawnType < levelDifficulty.ChanceQuintupleSpawn + levelDifficulty.ChanceCuadripleSpawn + levelDifficulty.ChanceTripleSpawn)
+            if (chanceSpawnType <= levelDifficulty.ChanceQuintupleSpawn)
+            {
+                spawnTypeBalls = LevelDifficulty.SPAWN_TYPE.QUINTUPLE;
+            }
+            else if (chanceSpawnType <= levelDifficulty.ChanceQuintupleSpawn + levelDifficulty.ChanceCuadripleSpawn)
+            {
+                spawnTypeBalls = LevelDifficulty.SPAWN_TYPE.CUADRUPLE;
+            }
+            else if (chanceSpawnType > levelDifficulty.ChanceQuintupleSpawn + levelDifficulty.ChanceCuadripleSpawn &&
+                chanceSpawnType <= levelDifficulty.ChanceQuintupleSpawn + levelDifficulty.ChanceCuadripleSpawn + levelDifficulty.ChanceTripleSpawn)
             {
                 spawnTypeBalls = LevelDifficulty.SPAWN_TYPE.TRIPLE;
             }
             else if (chanceSpawnType > levelDifficulty.ChanceQuintupleSpawn + levelDifficulty.ChanceCuadripleSpawn + levelDifficulty.ChanceTripleSpawn &&
-                chanceSpawnType < levelDifficulty.ChanceQuintupleSpawn + levelDifficulty.ChanceCuadripleSpawn + levelDifficulty.ChanceTripleSpawn + levelDifficulty.ChanceDualSpawn)
+                chanceSpawnType <= levelDifficulty.ChanceQuintupleSpawn + levelDifficulty.ChanceCuadripleSpawn + levelDifficulty.ChanceTripleSpawn + levelDifficulty.ChanceDualSpawn)
             {
                 spawnTypeBalls = LevelDifficulty.SPAWN_TYPE.DUAL;
             }
