@@ -109,6 +109,34 @@ namespace PixelDodgers.Tests
             Assert.InRange(round.dodgers.Count, 4, 5);
         }
 
+        static void Gesture(Game game, Vector2 direction, int frames)
+        {
+            Vector2 start = new Vector2(Screen.width / 2, Screen.height / 2);
+            Input.SimulateTouch(new Touch { phase = TouchPhase.Began, position = start });
+            for (int i = 1; i <= frames; i++)
+            {
+                game.Run("wait 0");
+                Input.SimulateTouch(new Touch { phase = TouchPhase.Moved, position = start + direction * 30 * i });
+            }
+            game.Run("wait 0");
+        }
+
+        [Fact]
+        public void ASwipeMovesOnceAndOneMadeDuringAMoveWaitsForIt()
+        {
+            using var game = new Game();
+            var round = game.Play(3, true);
+            game.Run("key LeftArrow", "wait 1");
+            Gesture(game, Vector2.right, 15);
+            game.Run("wait 1");
+            Assert.Equal(new Vector2(2, 2), round.currentSquare);
+
+            Gesture(game, Vector2.right, 1);
+            Gesture(game, Vector2.up, 12);
+            game.Run("wait 1");
+            Assert.Equal(new Vector2(3, 1), round.currentSquare);
+        }
+
         [Fact]
         public void AFrozenCharacterDoesNotMove()
         {

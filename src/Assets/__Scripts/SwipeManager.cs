@@ -30,6 +30,7 @@ public class SwipeManager : MonoBehaviour
 				    	float gestureDist = (touch.position - fingerStartPos).magnitude;
 
 				    	if (isSwipe && gestureTime < maxSwipeTime && gestureDist > minSwipeDist){
+				    		isSwipe = !EndlessDodge.Instance.canMoveCosIsIdle; // one move a swipe; kept while the last move runs
 				    		Vector2 direction = touch.position - fingerStartPos;
 				    		Vector2 swipeType = Vector2.zero;
 
