@@ -20,6 +20,11 @@ public class AdsController : MonoBehaviour
 		{
 			Instance = this;
 		}
+		else
+		{
+			Destroy(gameObject);
+			return;
+		}
 		DontDestroyOnLoad(gameObject);
 		Advertisement.Initialize(UNITY_ADS_GAME_ID);
 		Tapjoy.OnEarnedCurrency += HandleEarnedCurrency;
