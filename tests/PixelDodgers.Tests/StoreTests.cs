@@ -152,6 +152,8 @@ namespace PixelDodgers.Tests
             Assert.Contains("MissionText \"5/5 coins\"", screen);
             Assert.Contains("BannerMiddleMission/MissionCrossLine", screen);
             Assert.DoesNotContain("GameOverMessage", screen);
+            game.Run("call BannerSystem.HandleMissionReceived"); // shown again before it is collected: its count is not the next one's
+            Assert.False(MissionManager.Instance.AvailableMissions[1].IsCompleted);
             game.Run("call BannerSystem.BannerMissionGiftClick", "wait 1", "call GiftBoxUI.OpenBox", "wait 1");
             Assert.True(mission.IsCompleted);
             Assert.True(mission.WasRewardCollected);

@@ -124,6 +124,7 @@ public class MissionManager : MonoBehaviour
 		if (CurrentMission != null && PDSaveManager.currentMissionGoldCount >= CurrentMission.MissionGold)
 		{
 			CurrentMission.IsCompleted = true;
+			PDSaveManager.currentMissionGoldCount = 0;
 			if (WonMission == null)
 			{
 				WonMission = CurrentMission;
