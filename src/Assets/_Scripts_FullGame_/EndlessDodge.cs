@@ -2140,13 +2140,11 @@ public class EndlessDodge : MonoBehaviour
             {
                 spawnTypeBalls = LevelDifficulty.SPAWN_TYPE.CUADRUPLE;
             }
-            else if (chanceSpawnType > levelDifficulty.ChanceQuintupleSpawn + levelDifficulty.ChanceCuadripleSpawn &&
-                chanceSpawnType <= levelDifficulty.ChanceQuintupleSpawn + levelDifficulty.ChanceCuadripleSpawn + levelDifficulty.ChanceTripleSpawn)
+            else if (chanceSpawnType <= levelDifficulty.ChanceQuintupleSpawn + levelDifficulty.ChanceCuadripleSpawn + levelDifficulty.ChanceTripleSpawn)
             {
                 spawnTypeBalls = LevelDifficulty.SPAWN_TYPE.TRIPLE;
             }
-            else if (chanceSpawnType > levelDifficulty.ChanceQuintupleSpawn + levelDifficulty.ChanceCuadripleSpawn + levelDifficulty.ChanceTripleSpawn &&
-                chanceSpawnType <= levelDifficulty.ChanceQuintupleSpawn + levelDifficulty.ChanceCuadripleSpawn + levelDifficulty.ChanceTripleSpawn + levelDifficulty.ChanceDualSpawn)
+            else if (chanceSpawnType <= levelDifficulty.ChanceQuintupleSpawn + levelDifficulty.ChanceCuadripleSpawn + levelDifficulty.ChanceTripleSpawn + levelDifficulty.ChanceDualSpawn)
             {
                 spawnTypeBalls = LevelDifficulty.SPAWN_TYPE.DUAL;
             }
