@@ -51,39 +51,38 @@ public class MissionV2 : MonoBehaviour
 
 	public string GetStatusText()
 	{
-		string empty = string.Empty;
+		string item = string.Empty;
 		switch (MissionType)
 		{
 		case MISSION_TYPE.BAD_MUSHROOM:
-			empty = MyboxLocaleController.Instance.Translate("bad shrooms");
+			item = MyboxLocaleController.Instance.Translate("bad shrooms");
 			break;
 		case MISSION_TYPE.CHESTS:
-			empty = MyboxLocaleController.Instance.Translate("chests");
+			item = MyboxLocaleController.Instance.Translate("chests");
 			break;
 		case MISSION_TYPE.COINS:
-			empty = MyboxLocaleController.Instance.Translate("coins");
+			item = MyboxLocaleController.Instance.Translate("coins");
 			break;
 		case MISSION_TYPE.DODGES:
-			empty = MyboxLocaleController.Instance.Translate("dodges");
+			item = MyboxLocaleController.Instance.Translate("dodges");
 			break;
 		case MISSION_TYPE.GOLD_MUSHROOM:
-			empty = MyboxLocaleController.Instance.Translate("gold shrooms");
+			item = MyboxLocaleController.Instance.Translate("gold shrooms");
 			break;
 		case MISSION_TYPE.HEARTS:
-			empty = MyboxLocaleController.Instance.Translate("hearts");
+			item = MyboxLocaleController.Instance.Translate("hearts");
 			break;
 		case MISSION_TYPE.PORTALS:
-			empty = MyboxLocaleController.Instance.Translate("portals");
+			item = MyboxLocaleController.Instance.Translate("portals");
 			break;
 		case MISSION_TYPE.SHIELD:
-			empty = MyboxLocaleController.Instance.Translate("shields");
+			item = MyboxLocaleController.Instance.Translate("shields");
 			break;
 		case MISSION_TYPE.FREEZES:
-			empty = MyboxLocaleController.Instance.Translate("colds");
+			item = MyboxLocaleController.Instance.Translate("colds");
 			break;
 		}
-		int num = 0;
-		num = ((!IsCompleted) ? PDSaveManager.currentMissionGoldCount : MissionGold);
-		return num + "/" + MissionGold + " " + empty;
+		int count = !IsCompleted ? PDSaveManager.currentMissionGoldCount : MissionGold;
+		return count + "/" + MissionGold + " " + item;
 	}
 }

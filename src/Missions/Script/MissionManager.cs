@@ -16,7 +16,7 @@ public class MissionManager : MonoBehaviour
 		{
 			Instance = this;
 		}
-		AvailableMissions = ((Component)((Component)this).transform).GetComponentsInChildren<MissionV2>();
+		AvailableMissions = transform.GetComponentsInChildren<MissionV2>();
 	}
 
 	private void OnEnable()
@@ -47,22 +47,21 @@ public class MissionManager : MonoBehaviour
 
 	private void Start()
 	{
-		MissionV2[] availableMissions = AvailableMissions;
-		foreach (MissionV2 missionV in availableMissions)
+		foreach (MissionV2 mission in AvailableMissions)
 		{
-			missionV.LoadMissionData();
-			if (CurrentMission == null && !missionV.IsCompleted)
+			mission.LoadMissionData();
+			if (CurrentMission == null && !mission.IsCompleted)
 			{
-				CurrentMission = missionV;
+				CurrentMission = mission;
 			}
-			if (missionV.IsCompleted && !missionV.WasRewardCollected)
+			if (mission.IsCompleted && !mission.WasRewardCollected)
 			{
-				WonMission = missionV;
+				WonMission = mission;
 			}
 		}
 		if (CurrentMission != null)
 		{
-			Debug.Log((object)("MISSION: " + CurrentMission.MissionType.ToString() + " " + CurrentMission.MissionGold));
+			Debug.Log("MISSION: " + CurrentMission.MissionType.ToString() + " " + CurrentMission.MissionGold);
 		}
 	}
 
@@ -83,28 +82,27 @@ public class MissionManager : MonoBehaviour
 		WonMission = null;
 		PDSaveManager.currentMissionGoldCount = 0;
 		SaveMissionData();
-		int num = 0;
-		MissionV2[] availableMissions = AvailableMissions;
-		foreach (MissionV2 missionV in availableMissions)
+		int completedMissions = 0;
+		foreach (MissionV2 mission in AvailableMissions)
 		{
-			if (missionV.IsCompleted)
+			if (mission.IsCompleted)
 			{
-				num++;
+				completedMissions++;
 			}
 		}
-		if (num >= 1)
+		if (completedMissions >= 1)
 		{
 			PlayServices.Instance.UnlockAchievement(Achievements.Explorer);
 		}
-		if (num >= 3)
+		if (completedMissions >= 3)
 		{
 			PlayServices.Instance.UnlockAchievement(Achievements.Experienced);
 		}
-		if (num >= 10)
+		if (completedMissions >= 10)
 		{
 			PlayServices.Instance.UnlockAchievement(Achievements.Wise);
 		}
-		if (num >= 20)
+		if (completedMissions >= 20)
 		{
 			PlayServices.Instance.UnlockAchievement(Achievements.Conqueror);
 		}
@@ -112,10 +110,9 @@ public class MissionManager : MonoBehaviour
 
 	private void SaveMissionData()
 	{
-		MissionV2[] availableMissions = AvailableMissions;
-		foreach (MissionV2 missionV in availableMissions)
+		foreach (MissionV2 mission in AvailableMissions)
 		{
-			missionV.SaveMissionData();
+			mission.SaveMissionData();
 		}
 	}
 
@@ -130,12 +127,11 @@ public class MissionManager : MonoBehaviour
 				WonMission = CurrentMission;
 			}
 			CurrentMission = null;
-			MissionV2[] availableMissions = AvailableMissions;
-			foreach (MissionV2 missionV in availableMissions)
+			foreach (MissionV2 mission in AvailableMissions)
 			{
-				if (!missionV.IsCompleted)
+				if (!mission.IsCompleted)
 				{
-					CurrentMission = missionV;
+					CurrentMission = mission;
 					break;
 				}
 			}
@@ -144,82 +140,82 @@ public class MissionManager : MonoBehaviour
 
 	private void MissionCoinReceived(GameEventArg e)
 	{
-		PDGameCoinEvent pDGameCoinEvent = e as PDGameCoinEvent;
+		PDGameCoinEvent coinEvent = e as PDGameCoinEvent;
 		if (CurrentMission != null && CurrentMission.MissionType == MissionV2.MISSION_TYPE.COINS)
 		{
-			PDSaveManager.currentMissionGoldCount += pDGameCoinEvent.amount;
+			PDSaveManager.currentMissionGoldCount += coinEvent.amount;
 		}
 	}
 
 	private void MissionPortalReceived(GameEventArg e)
 	{
-		PDGameCoinEvent pDGameCoinEvent = e as PDGameCoinEvent;
+		PDGameCoinEvent coinEvent = e as PDGameCoinEvent;
 		if (CurrentMission != null && CurrentMission.MissionType == MissionV2.MISSION_TYPE.PORTALS)
 		{
-			PDSaveManager.currentMissionGoldCount += pDGameCoinEvent.amount;
+			PDSaveManager.currentMissionGoldCount += coinEvent.amount;
 		}
 	}
 
 	private void MissionHeartReceived(GameEventArg e)
 	{
-		PDGameCoinEvent pDGameCoinEvent = e as PDGameCoinEvent;
+		PDGameCoinEvent coinEvent = e as PDGameCoinEvent;
 		if (CurrentMission != null && CurrentMission.MissionType == MissionV2.MISSION_TYPE.HEARTS)
 		{
-			PDSaveManager.currentMissionGoldCount += pDGameCoinEvent.amount;
+			PDSaveManager.currentMissionGoldCount += coinEvent.amount;
 		}
 	}
 
 	private void MissionShieldReceived(GameEventArg e)
 	{
-		PDGameCoinEvent pDGameCoinEvent = e as PDGameCoinEvent;
+		PDGameCoinEvent coinEvent = e as PDGameCoinEvent;
 		if (CurrentMission != null && CurrentMission.MissionType == MissionV2.MISSION_TYPE.SHIELD)
 		{
-			PDSaveManager.currentMissionGoldCount += pDGameCoinEvent.amount;
+			PDSaveManager.currentMissionGoldCount += coinEvent.amount;
 		}
 	}
 
 	private void MissionChestReceived(GameEventArg e)
 	{
-		PDGameCoinEvent pDGameCoinEvent = e as PDGameCoinEvent;
+		PDGameCoinEvent coinEvent = e as PDGameCoinEvent;
 		if (CurrentMission != null && CurrentMission.MissionType == MissionV2.MISSION_TYPE.CHESTS)
 		{
-			PDSaveManager.currentMissionGoldCount += pDGameCoinEvent.amount;
+			PDSaveManager.currentMissionGoldCount += coinEvent.amount;
 		}
 	}
 
 	private void MissionBadShroomReceived(GameEventArg e)
 	{
-		PDGameCoinEvent pDGameCoinEvent = e as PDGameCoinEvent;
+		PDGameCoinEvent coinEvent = e as PDGameCoinEvent;
 		if (CurrentMission != null && CurrentMission.MissionType == MissionV2.MISSION_TYPE.BAD_MUSHROOM)
 		{
-			PDSaveManager.currentMissionGoldCount += pDGameCoinEvent.amount;
+			PDSaveManager.currentMissionGoldCount += coinEvent.amount;
 		}
 	}
 
 	private void MissionGoldShroomReceived(GameEventArg e)
 	{
-		PDGameCoinEvent pDGameCoinEvent = e as PDGameCoinEvent;
+		PDGameCoinEvent coinEvent = e as PDGameCoinEvent;
 		if (CurrentMission != null && CurrentMission.MissionType == MissionV2.MISSION_TYPE.GOLD_MUSHROOM)
 		{
-			PDSaveManager.currentMissionGoldCount += pDGameCoinEvent.amount;
+			PDSaveManager.currentMissionGoldCount += coinEvent.amount;
 		}
 	}
 
 	private void MissionFreezeReceived(GameEventArg e)
 	{
-		PDGameCoinEvent pDGameCoinEvent = e as PDGameCoinEvent;
+		PDGameCoinEvent coinEvent = e as PDGameCoinEvent;
 		if (CurrentMission != null && CurrentMission.MissionType == MissionV2.MISSION_TYPE.FREEZES)
 		{
-			PDSaveManager.currentMissionGoldCount += pDGameCoinEvent.amount;
+			PDSaveManager.currentMissionGoldCount += coinEvent.amount;
 		}
 	}
 
 	private void MissionDodgeReceived(GameEventArg e)
 	{
-		PDGameCoinEvent pDGameCoinEvent = e as PDGameCoinEvent;
+		PDGameCoinEvent coinEvent = e as PDGameCoinEvent;
 		if (CurrentMission != null && CurrentMission.MissionType == MissionV2.MISSION_TYPE.DODGES)
 		{
-			PDSaveManager.currentMissionGoldCount += pDGameCoinEvent.amount;
+			PDSaveManager.currentMissionGoldCount += coinEvent.amount;
 		}
 	}
 }
