@@ -60,7 +60,7 @@ public class WinAPrizeUI : MonoBehaviour
 
 	public Image ShareImagePhoto;
 
-	public int Cost = 100;
+	public int Cost = FROM_BANNER_COST;
 
 	public const int FROM_BANNER_COST = 100;
 
@@ -110,8 +110,8 @@ public class WinAPrizeUI : MonoBehaviour
 		{
 			foreach (Image image in MaquinolaImageParts)
 			{
-				Color color = ((Graphic)image).color;
-				((Graphic)image).color = new Color(color.r, color.g, color.b, color.a - 0.2f);
+				Color color = image.color;
+				image.color = new Color(color.r, color.g, color.b, color.a - 0.2f);
 			}
 			if (((Graphic)MaquinolaImageParts[0]).color.a <= 0f)
 			{
@@ -123,28 +123,28 @@ public class WinAPrizeUI : MonoBehaviour
 	private void Reset()
 	{
 		unlockedCharacter = CharacterControl.Instance.CurrentCharacter;
-		((Component)PrizedAvatarContainer).gameObject.SetActive(false);
-		((Behaviour)AnimPalanca).enabled = false;
+		PrizedAvatarContainer.gameObject.SetActive(false);
+		AnimPalanca.enabled = false;
 		alreadyHasPrizedCharacter = false;
-		((Component)Ball4).gameObject.SetActive(false);
+		Ball4.gameObject.SetActive(false);
 		Maquinola.SetActive(true);
 		playBtn.SetActive(false);
-		((Component)WinWhiteScreen).gameObject.SetActive(false);
-		((Component)WinScreen).gameObject.SetActive(false);
-		((Component)BgPrize).gameObject.SetActive(false);
-		((Component)Veil).gameObject.SetActive(true);
+		WinWhiteScreen.gameObject.SetActive(false);
+		WinScreen.gameObject.SetActive(false);
+		BgPrize.gameObject.SetActive(false);
+		Veil.gameObject.SetActive(true);
 		WasOpened = false;
-		((Component)BtnBack).gameObject.SetActive(true);
+		BtnBack.gameObject.SetActive(true);
 		UpdatePurchaseButton();
 		shareBtn.SetActive(false);
-		((Component)NewText).gameObject.SetActive(false);
-		((Component)CharNameText).gameObject.SetActive(false);
+		NewText.gameObject.SetActive(false);
+		CharNameText.gameObject.SetActive(false);
 		coinText.text = PDSaveManager.Coins.ToString();
 		IsMaquinolaFadingOut = false;
 		foreach (Image image in MaquinolaImageParts)
 		{
-			Color color = ((Graphic)image).color;
-			((Graphic)image).color = new Color(color.r, color.g, color.b, 1f);
+			Color color = image.color;
+			image.color = new Color(color.r, color.g, color.b, 1f);
 		}
 	}
 
@@ -199,17 +199,16 @@ public class WinAPrizeUI : MonoBehaviour
 			{
 				Reset();
 			}
-			((Component)BtnBack).gameObject.SetActive(false);
+			BtnBack.gameObject.SetActive(false);
 			WasOpened = false;
-			((Behaviour)AnimPalanca).enabled = true;
+			AnimPalanca.enabled = true;
 			Invoke("ThrowRandomBall", 2f);
 			TapjoyUnity.Tapjoy.TrackEvent("coins spent", "gumball machine", Cost);
-			string eventName = "coinExpended";
 			Dictionary<string, object> dictionary = new Dictionary<string, object>();
 			dictionary.Add("product", "Gumball Machine");
 			dictionary.Add("amount", Cost);
 			dictionary.Add("subProduct1", FromGameOverBanner ? "BANNER" : "CHARACTER_STORE");
-			Analytics.CustomEvent(eventName, dictionary);
+			Analytics.CustomEvent("coinExpended", dictionary);
 		}
 		else
 		{
@@ -220,7 +219,7 @@ public class WinAPrizeUI : MonoBehaviour
 
 	private void ThrowRandomBall()
 	{
-		((Behaviour)AnimPalanca).enabled = false;
+		AnimPalanca.enabled = false;
 		switch (4)
 		{
 		case 1:
@@ -233,7 +232,7 @@ public class WinAPrizeUI : MonoBehaviour
 			CurrentBallColor = BALL_COLOR.FUCCIA;
 			break;
 		default:
-			((Component)Ball4).gameObject.SetActive(true);
+			Ball4.gameObject.SetActive(true);
 			CurrentBallColor = BALL_COLOR.YELLOW;
 			break;
 		}
@@ -242,7 +241,7 @@ public class WinAPrizeUI : MonoBehaviour
 	public void ShowJumpingBall()
 	{
 		IsMaquinolaFadingOut = true;
-		((Component)Ball4Open).GetComponent<Animator>().SetTrigger("explode");
+		Ball4Open.GetComponent<Animator>().SetTrigger("explode");
 	}
 
 	private void UpdatePurchaseButton()
@@ -259,7 +258,7 @@ public class WinAPrizeUI : MonoBehaviour
 				openBtn.SetActive(false);
 				if (CoreServices.Instance.HasController())
 				{
-					((Component)BtnBack).GetComponent<Button>().Select();
+					BtnBack.GetComponent<Button>().Select();
 				}
 			}
 			else
@@ -316,13 +315,13 @@ public class WinAPrizeUI : MonoBehaviour
 
 	public void ShowPrizedCharacter()
 	{
-		((Component)BtnBack).gameObject.SetActive(true);
+		BtnBack.gameObject.SetActive(true);
 		Maquinola.SetActive(false);
-		((Component)WinWhiteScreen).gameObject.SetActive(true);
-		((Component)WinScreen).gameObject.SetActive(true);
-		((Component)BgPrize).gameObject.SetActive(true);
+		WinWhiteScreen.gameObject.SetActive(true);
+		WinScreen.gameObject.SetActive(true);
+		BgPrize.gameObject.SetActive(true);
 		ShowChar();
-		((Component)Veil).gameObject.SetActive(false);
+		Veil.gameObject.SetActive(false);
 		isWorking = false;
 		UpdatePurchaseButton();
 	}
@@ -340,11 +339,11 @@ public class WinAPrizeUI : MonoBehaviour
 
 	private void HandleCoinsWonOfferwallWon(GameEventArg evt)
 	{
-		PDGameCoinEvent pDGameCoinEvent = evt as PDGameCoinEvent;
+		PDGameCoinEvent coinEvent = evt as PDGameCoinEvent;
 		coinText.text = PDSaveManager.Coins.ToString();
-		for (int i = 0; i < ((pDGameCoinEvent.amount <= 10) ? pDGameCoinEvent.amount : 10); i++)
+		for (int i = 0; i < ((coinEvent.amount <= 10) ? coinEvent.amount : 10); i++)
 		{
-			Invoke("SoundCoin", ((float)i + 0.1f) / 10f);
+			Invoke("SoundCoin", (i + 0.1f) / 10f);
 		}
 	}
 
@@ -355,23 +354,23 @@ public class WinAPrizeUI : MonoBehaviour
 
 	private void ShowChar()
 	{
-		int num = -1;
+		int characterIndex = -1;
 		DodgerPlayer dodgerPlayer = null;
-		while (num < 0)
+		while (characterIndex < 0)
 		{
-			num = UnityEngine.Random.Range(0, CharacterControl.Instance.Characters.Length);
-			dodgerPlayer = CharacterControl.Instance.Characters[num].GetComponent<DodgerPlayer>();
+			characterIndex = UnityEngine.Random.Range(0, CharacterControl.Instance.Characters.Length);
+			dodgerPlayer = CharacterControl.Instance.Characters[characterIndex].GetComponent<DodgerPlayer>();
 			if (dodgerPlayer.Type == CharacterControl.CHARACTERS.DRAGON || dodgerPlayer.Type == CharacterControl.CHARACTERS.LADYRED || dodgerPlayer.Type == CharacterControl.CHARACTERS.GENTLEMAN || dodgerPlayer.Type == CharacterControl.CHARACTERS.AMERICANFOOTBALL)
 			{
-				num = -1;
+				characterIndex = -1;
 			}
 			if (PDSaveManager.prizedUnlocked < 2 && CharacterControl.Instance.IsCharacterUNLocked(dodgerPlayer.Type))
 			{
-				num = -1;
+				characterIndex = -1;
 			}
 			else if (PDSaveManager.prizedUnlocked == 2 && !CharacterControl.Instance.IsCharacterUNLocked(dodgerPlayer.Type))
 			{
-				num = -1;
+				characterIndex = -1;
 			}
 		}
 		unlockedCharacter = dodgerPlayer;
@@ -381,9 +380,9 @@ public class WinAPrizeUI : MonoBehaviour
 		{
 			CharacterControl.Instance.UnlockCharacter(dodgerPlayer.Type);
 			NewText.text = MyboxLocaleController.Instance.Translate("new character!");
-			((Component)NewText).gameObject.SetActive(true);
+			NewText.gameObject.SetActive(true);
 			CharNameText.text = dodgerPlayer.Name;
-			((Component)CharNameText).gameObject.SetActive(true);
+			CharNameText.gameObject.SetActive(true);
 			PDSaveManager.charactersAwarded++;
 			alreadyHasPrizedCharacter = false;
 			shareBtn.SetActive(true);
@@ -392,14 +391,14 @@ public class WinAPrizeUI : MonoBehaviour
 		else
 		{
 			NewText.text = MyboxLocaleController.Instance.Translate("try again");
-			((Component)NewText).gameObject.SetActive(true);
+			NewText.gameObject.SetActive(true);
 			shareBtn.SetActive(false);
 		}
-		GameObject gameObject = CharacterControl.Instance.InstanciateCharacterPrefab(dodgerPlayer.Type, new Vector3(2000f, 0f, 0f));
-		gameObject.transform.parent = PrizedAvatarContainer;
-		((Component)PrizedAvatarContainer).gameObject.SetActive(true);
-		gameObject.transform.position = Vector3.zero;
-		gameObject.transform.localPosition = Vector3.zero;
+		GameObject prizedAvatar = CharacterControl.Instance.InstanciateCharacterPrefab(dodgerPlayer.Type, new Vector3(2000f, 0f, 0f));
+		prizedAvatar.transform.parent = PrizedAvatarContainer;
+		PrizedAvatarContainer.gameObject.SetActive(true);
+		prizedAvatar.transform.position = Vector3.zero;
+		prizedAvatar.transform.localPosition = Vector3.zero;
 		SetupShareImage(CharacterControl.Instance.CurrentCharacter);
 		playBtn.SetActive(true);
 		PDSaveManager.SaveData();

@@ -21,13 +21,13 @@ public class MessageUIStore : MonoBehaviour
 
 	public void Reset()
 	{
-		((Component)this).gameObject.SetActive(false);
-		((Component)this).transform.position = ResetPosition;
+		gameObject.SetActive(false);
+		transform.position = ResetPosition;
 	}
 
 	private void AnimateDown()
 	{
-		((Component)this).gameObject.SetActive(true);
-		HOTween.To(((Component)this).transform.GetComponent<RectTransform>(), 0.8f, new TweenParms().Prop("position", DisplayPosition));
+		gameObject.SetActive(true);
+		HOTween.To(transform.GetComponent<RectTransform>(), 0.8f, new TweenParms().Prop("position", DisplayPosition));
 	}
 }
