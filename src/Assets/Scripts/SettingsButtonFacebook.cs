@@ -60,9 +60,9 @@ public class SettingsButtonFacebook : MonoBehaviour {
 		{
 			PlayerPrefs.SetInt("FACEBOOK_CONNECT_PRICE_GIVEN", 1);
 			PlayerPrefs.Save();
-			PDSaveManager.Coins += 100;
+			PDSaveManager.Coins += FacebookBannerTrack.CONNECT_COIN_PRICE;
 			EventManager.TriggerEvent("PDCoinReceived", new PDGameCoinEvent() { 
-				amount = 100, 
+				amount = FacebookBannerTrack.CONNECT_COIN_PRICE, 
 				source = "FACEBOOK_LOGIN"
 			});
 			SoundController.Instance.PlayEffect(SoundController.Instance.snd_coin, 1f);
@@ -96,7 +96,7 @@ public class SettingsButtonFacebook : MonoBehaviour {
 			}
 			else
 			{
-				ConnectPriceInButtonAmount.text = "+" + 100;
+				ConnectPriceInButtonAmount.text = "+" + FacebookBannerTrack.CONNECT_COIN_PRICE;
 				ConnectPriceInButton.gameObject.SetActive(true);
 			}
 		}

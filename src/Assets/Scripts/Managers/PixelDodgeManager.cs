@@ -163,7 +163,7 @@ public class PixelDodgeManager : MonoBehaviour
 			Invoke("RemoveButtonLock", BUTTON_LOCK_TIME);
 
 			SoundController.Instance.PlayEffect (SoundController.Instance.snd_ui_click, BUTTON_TOGGLE_ANIM_TIME, 1f);
-			UIWinAPrize.Cost = 100;
+			UIWinAPrize.Cost = WinAPrizeUI.FROM_BANNER_COST;
 			UIWinAPrize.FromGameOverBanner = true;
 			Invoke ("ShowWinPrizeDelayed", BUTTON_TOGGLE_ANIM_TIME);
 		}
@@ -177,7 +177,7 @@ public class PixelDodgeManager : MonoBehaviour
 			Invoke("RemoveButtonLock", BUTTON_LOCK_TIME);
 
 			SoundController.Instance.PlayEffect (SoundController.Instance.snd_ui_click, BUTTON_TOGGLE_ANIM_TIME, 1f);
-			UIWinAPrize.Cost = 500;
+			UIWinAPrize.Cost = WinAPrizeUI.FROM_STORE_COST;
 			UIWinAPrize.FromGameOverBanner = false;
 			Invoke ("ShowWinPrizeDelayed", BUTTON_TOGGLE_ANIM_TIME);
 		}
