@@ -63,7 +63,7 @@ public class CharacterControl : MonoBehaviour
         if (CurrentCharacter != null)
             Destroy(CurrentCharacter.gameObject);
 
-        var CharacterInstance = (GameObject)Instantiate(GetCharacterPrefab(character), Vector3.zero, Quaternion.identity);
+        var CharacterInstance = Instantiate(GetCharacterPrefab(character), Vector3.zero, Quaternion.identity);
         CharacterInstance.transform.parent = transform;
         CurrentCharacter = CharacterInstance.GetComponent<DodgerPlayer>();
         CurrentCharacter.StepAtPosition(position);

@@ -16,22 +16,22 @@ public class ServiceStarter : MonoBehaviour
     {
         if (EventManager.instance == null)
         {
-            GameObject go = (GameObject)Instantiate (EventManagerPrefab, Vector3.zero, Quaternion.identity);
+            Instantiate(EventManagerPrefab, Vector3.zero, Quaternion.identity);
         }
 
         if (AdsController.Instance == null)
         {
-            GameObject ads = (GameObject)Instantiate(PrefabAdsController, Vector3.zero, Quaternion.identity);
+            Instantiate(PrefabAdsController, Vector3.zero, Quaternion.identity);
         }
 
         if (FacebookController.Instance == null)
         {
-            GameObject multi = (GameObject)Instantiate(MultiplayerServices, Vector3.zero, Quaternion.identity);
+            Instantiate(MultiplayerServices, Vector3.zero, Quaternion.identity);
         }
 
         if (CoreServices.Instance == null)
         {
-            GameObject core = (GameObject)Instantiate(PrefabCoreServices, Vector3.zero, Quaternion.identity);
+            Instantiate(PrefabCoreServices, Vector3.zero, Quaternion.identity);
         }
     }
        

@@ -79,8 +79,7 @@ public class MyboxLocaleController : MonoBehaviour {
 			
 			if (go != null) {
 
-				GameObject gameObject = go;
-				Text uiText = gameObject.GetComponent<Text>();
+				Text uiText = go.GetComponent<Text>();
 
 				if (uiText != null) {
 					// using the originalText that was stored at awake instead of the actual text content
@@ -104,9 +103,7 @@ public class MyboxLocaleController : MonoBehaviour {
 	}
 
 	public string Translate(string key, Text ui_text) {
-		string translatedText = _TranslateString (key);
-
-		return translatedText;
+		return _TranslateString (key);
 	}
 
 	private string _TranslateString(string key) {

@@ -142,7 +142,7 @@ public class StoreUINew : MonoBehaviour
 
         for (int i = 0; i < ((coinevt.amount>10)?10:coinevt.amount); i++)
         {
-            Invoke("SoundCoin", ((float)i + 0.1f) / 10f);
+            Invoke("SoundCoin", (i + 0.1f) / 10f);
         }
 
         RefreshCoinsCounter();
