@@ -2,7 +2,6 @@ using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using System.Collections;
-using UnityEngine.Events;
 
 public class PixelDodgeUI : MonoBehaviour {
 	
@@ -43,30 +42,30 @@ public class PixelDodgeUI : MonoBehaviour {
 	public Animator PoisonBorders;
 
 	void OnEnable() {
-		EventManager.StartListening("PDTimeChange", new UnityAction<GameEventArg>(HandleTimeChange));
-		EventManager.StartListening("PDCoinReceived", new UnityAction<GameEventArg>(HandleCoinReceived));
-		EventManager.StartListening("PDHeartReceived", new UnityAction<GameEventArg>(HandleHeartReceived));
-		EventManager.StartListening("PDHeartLost", new UnityAction<GameEventArg>(HandleHeartLost));
-		EventManager.StartListening("PDUIChangeState", new UnityAction<GameEventArg>(HandleStateChanged));
-		EventManager.StartListening("PDGameOver", new UnityAction<GameEventArg>(HandleGameOver));
-		EventManager.StartListening("PDGameStarted", new UnityAction<GameEventArg>(HandleGameStarted));
-		EventManager.StartListening("PDGameContinued", new UnityAction<GameEventArg>(HandleGameContinued));
-		EventManager.StartListening("MapUnlocked", new UnityAction<GameEventArg>(OnMapUnlocked));
-		EventManager.StartListening("PopupClosed", new UnityAction<GameEventArg>(PopupClosedHandler));
-		EventManager.StartListening("StarPickedUp", new UnityAction<GameEventArg>(StarPickedUpHandler));
+		EventManager.StartListening("PDTimeChange", HandleTimeChange);
+		EventManager.StartListening("PDCoinReceived", HandleCoinReceived);
+		EventManager.StartListening("PDHeartReceived", HandleHeartReceived);
+		EventManager.StartListening("PDHeartLost", HandleHeartLost);
+		EventManager.StartListening("PDUIChangeState", HandleStateChanged);
+		EventManager.StartListening("PDGameOver", HandleGameOver);
+		EventManager.StartListening("PDGameStarted", HandleGameStarted);
+		EventManager.StartListening("PDGameContinued", HandleGameContinued);
+		EventManager.StartListening("MapUnlocked", OnMapUnlocked);
+		EventManager.StartListening("PopupClosed", PopupClosedHandler);
+		EventManager.StartListening("StarPickedUp", StarPickedUpHandler);
 	}
 
 	void OnDisable() {
-		EventManager.StopListening("PDTimeChange", new UnityAction<GameEventArg>(HandleTimeChange));
-		EventManager.StopListening("PDCoinReceived", new UnityAction<GameEventArg>(HandleCoinReceived));
-		EventManager.StopListening("PDHeartReceived", new UnityAction<GameEventArg>(HandleHeartReceived));
-		EventManager.StopListening("PDHeartLost", new UnityAction<GameEventArg>(HandleHeartLost));
-		EventManager.StopListening("PDGameOver", new UnityAction<GameEventArg>(HandleGameOver));
-		EventManager.StopListening("PDGameStarted", new UnityAction<GameEventArg>(HandleGameStarted));
-		EventManager.StopListening("PDGameContinued", new UnityAction<GameEventArg>(HandleGameContinued));
-		EventManager.StopListening("MapUnlocked", new UnityAction<GameEventArg>(OnMapUnlocked));
-		EventManager.StopListening("PopupClosed", new UnityAction<GameEventArg>(PopupClosedHandler));
-		EventManager.StopListening("StarPickedUp", new UnityAction<GameEventArg>(StarPickedUpHandler));
+		EventManager.StopListening("PDTimeChange", HandleTimeChange);
+		EventManager.StopListening("PDCoinReceived", HandleCoinReceived);
+		EventManager.StopListening("PDHeartReceived", HandleHeartReceived);
+		EventManager.StopListening("PDHeartLost", HandleHeartLost);
+		EventManager.StopListening("PDGameOver", HandleGameOver);
+		EventManager.StopListening("PDGameStarted", HandleGameStarted);
+		EventManager.StopListening("PDGameContinued", HandleGameContinued);
+		EventManager.StopListening("MapUnlocked", OnMapUnlocked);
+		EventManager.StopListening("PopupClosed", PopupClosedHandler);
+		EventManager.StopListening("StarPickedUp", StarPickedUpHandler);
 	}
 
 
