@@ -59,20 +59,20 @@ public class MainMenuUI : MonoBehaviour {
 		if(FacebookController.Instance.FacebookFriends != null && FacebookController.Instance.MyProfile != null)
 		{
 			FacebookUser facebookLeader = null;
-			int options = 0;
+			int leaderScore = 0;
 			bool isPlayer = false;
 
 			if(FacebookController.Instance.MyProfile != null)
 			{
 				if(CurrentWorldModeSelected == 11)
 				{
-					options = Mathf.RoundToInt(MapController.Instance.GetTopTime(MapController.MAP_NAME.UNDEFINED, true));
+					leaderScore = Mathf.RoundToInt(MapController.Instance.GetTopTime(MapController.MAP_NAME.UNDEFINED, true));
 				}
 				else
 				{
-					options = Mathf.RoundToInt(MapController.Instance.GetTopTime(MapController.Instance.CurrentMap, false));
+					leaderScore = Mathf.RoundToInt(MapController.Instance.GetTopTime(MapController.Instance.CurrentMap, false));
 				}
-				if(options > 0)
+				if(leaderScore > 0)
 				{
 					facebookLeader = FacebookController.Instance.MyProfile;
 					isPlayer = true;
@@ -90,10 +90,10 @@ public class MainMenuUI : MonoBehaviour {
 					{
 						if(friend.Scores.ContainsKey("JUMPER") && friend.Scores["JUMPER"] > 0)
 						{
-							if(facebookLeader == null || friend.Scores["JUMPER"] > options)
+							if(facebookLeader == null || friend.Scores["JUMPER"] > leaderScore)
 							{
 								facebookLeader = friend;
-								options = friend.Scores["JUMPER"];
+								leaderScore = friend.Scores["JUMPER"];
 								isPlayer = false;
 							}
 						}
@@ -102,10 +102,10 @@ public class MainMenuUI : MonoBehaviour {
 					{
 						if(friend.Scores.ContainsKey(MapController.GetMapName(CurrentWorldModeSelected).ToString()))
 						{
-							if(friend.Scores[MapController.GetMapName(CurrentWorldModeSelected).ToString()] > 0 && (facebookLeader == null || friend.Scores[MapController.GetMapName(CurrentWorldModeSelected).ToString()] > options))
+							if(friend.Scores[MapController.GetMapName(CurrentWorldModeSelected).ToString()] > 0 && (facebookLeader == null || friend.Scores[MapController.GetMapName(CurrentWorldModeSelected).ToString()] > leaderScore))
 							{								
 								facebookLeader = friend;
-								options = friend.Scores[MapController.GetMapName(CurrentWorldModeSelected).ToString()];
+								leaderScore = friend.Scores[MapController.GetMapName(CurrentWorldModeSelected).ToString()];
 								isPlayer = false;
 							}
 						}
@@ -231,9 +231,9 @@ public class MainMenuUI : MonoBehaviour {
 		if(!PixelDodgeManager.Instance.ButtonLock)
 		{
 			PixelDodgeManager.Instance.ButtonLock = true;
-			Invoke("RemoveButtonLock", 0.3f);
+			Invoke("RemoveButtonLock", PixelDodgeManager.BUTTON_LOCK_TIME);
 			SoundController.Instance.PlayEffect(SoundController.Instance.snd_ui_click, 0.5f);
-			Invoke("NextMapDelayed", 0.2f);
+			Invoke("NextMapDelayed", PixelDodgeManager.BUTTON_TOGGLE_ANIM_TIME);
 		}
 	}
 
@@ -280,9 +280,9 @@ public class MainMenuUI : MonoBehaviour {
 		if(!PixelDodgeManager.Instance.ButtonLock)
 		{
 			PixelDodgeManager.Instance.ButtonLock = true;
-			Invoke("RemoveButtonLock", 0.3f);
+			Invoke("RemoveButtonLock", PixelDodgeManager.BUTTON_LOCK_TIME);
 			SoundController.Instance.PlayEffect(SoundController.Instance.snd_ui_click, 0.5f);
-			Invoke("PreviousMapDelayed", 0.2f);
+			Invoke("PreviousMapDelayed", PixelDodgeManager.BUTTON_TOGGLE_ANIM_TIME);
 		}
 	}
 
@@ -368,7 +368,7 @@ public class MainMenuUI : MonoBehaviour {
 		if(!IsMapLocked && !PixelDodgeManager.Instance.ButtonLock)
 		{
 			PixelDodgeManager.Instance.ButtonLock = true;
-			Invoke("RemoveButtonLock", 0.3f);
+			Invoke("RemoveButtonLock", PixelDodgeManager.BUTTON_LOCK_TIME);
 
 			ResetMainMenuEffects();
 			MapController.Instance.RemoveMapLockedState();
