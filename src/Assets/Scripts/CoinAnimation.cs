@@ -72,8 +72,8 @@ public class CoinAnimation : MonoBehaviour
         }
         else
         {
-            var num = Mathf.FloorToInt((totalCoins - int.Parse(TextCoins.text)) / (10f - OrderToRetrieve + 1));
-            TextCoins.text = "" + (int.Parse(TextCoins.text) + num);
+            var coinsToAdd = Mathf.FloorToInt((totalCoins - int.Parse(TextCoins.text)) / (10f - OrderToRetrieve + 1));
+            TextCoins.text = "" + (int.Parse(TextCoins.text) + coinsToAdd);
         }
     }
 }

@@ -439,11 +439,11 @@ public class EndlessDodge : MonoBehaviour
             goGotObject.transform.position = CharacterControl.Instance.CurrentCharacter.transform.position;
             goGotObject.SetActive(true);
 
-            TweenParms parms3 = new TweenParms().
+            TweenParms parms = new TweenParms().
                                     Prop("position", Pocket.position).
                                     OnComplete(GoToPocketAnimateEndMushroom, new object[] { goGotObject, 1 });
 
-            HOTween.To(goGotObject.transform, MOVE_SPEED, parms3);
+            HOTween.To(goGotObject.transform, MOVE_SPEED, parms);
         }
     }
 
@@ -505,11 +505,11 @@ public class EndlessDodge : MonoBehaviour
             goGotObject.transform.position = CharacterControl.Instance.CurrentCharacter.transform.position;
             goGotObject.SetActive(true);
 
-            TweenParms parms3 = new TweenParms().
+            TweenParms parms = new TweenParms().
                                     Prop("position", new Vector3(344, 867, 0)).	// heart position
                                     OnComplete(GoToHeartPocketAnimateEnd, new object[] { goGotObject });
 
-            HOTween.To(goGotObject.transform, MOVE_SPEED, parms3);
+            HOTween.To(goGotObject.transform, MOVE_SPEED, parms);
             CharacterCurrentLives++;
 
             if (pickedup && PowerupsController.Instance.HasPowerup(PowerupsController.POWERUPS.GOLD_DIGGER))
@@ -922,11 +922,11 @@ public class EndlessDodge : MonoBehaviour
             goGotObject.transform.position = CharacterControl.Instance.CurrentCharacter.transform.position;
             goGotObject.SetActive(true);
 
-            TweenParms parms3 = new TweenParms().
+            TweenParms parms = new TweenParms().
                                     Prop("position", Pocket.position).
                                     OnComplete(GoToPocketAnimateEndCofre, new object[] { goGotObject });
 
-            HOTween.To(goGotObject.transform, MOVE_SPEED, parms3);
+            HOTween.To(goGotObject.transform, MOVE_SPEED, parms);
 
             PickupsManager.Instance.RemoveLandObject(LandObject.LAND_OBJECT_TYPE.CHEST);
 
@@ -948,11 +948,11 @@ public class EndlessDodge : MonoBehaviour
         goGotObject.transform.position = CharacterControl.Instance.CurrentCharacter.transform.position;
         goGotObject.SetActive(true);
 
-        TweenParms parms3 = new TweenParms().
+        TweenParms parms = new TweenParms().
                                 Prop("position", Pocket.position).
                                 OnComplete(GoToPocketAnimateEndCofre, new object[] { goGotObject });
 
-        HOTween.To(goGotObject.transform, MOVE_SPEED, parms3);
+        HOTween.To(goGotObject.transform, MOVE_SPEED, parms);
 
         if (cofreCoinAwarded < 5)
 		{
@@ -1045,11 +1045,11 @@ public class EndlessDodge : MonoBehaviour
             goGotObject.transform.position = goalPosition;
             goGotObject.SetActive(true);
 
-            TweenParms parms3 = new TweenParms().
+            TweenParms parms = new TweenParms().
                                     Prop("position", Pocket.position).
                                     OnComplete(GoToPocketAnimateEndGoalPrice, new object[] { goGotObject });
 
-            HOTween.To(goGotObject.transform, MOVE_SPEED, parms3);
+            HOTween.To(goGotObject.transform, MOVE_SPEED, parms);
 
             yield return new WaitForSeconds(0.1f);
         }
@@ -1071,11 +1071,11 @@ public class EndlessDodge : MonoBehaviour
             goGotObject.transform.position = CharacterControl.Instance.CurrentCharacter.transform.position;
             goGotObject.SetActive(true);
 
-            TweenParms parms3 = new TweenParms().
+            TweenParms parms = new TweenParms().
                                     Prop("position", Pocket.position).
                                     OnComplete(GoToPocketAnimateEndGoldDiggerPrice, new object[] { goGotObject });
 
-            HOTween.To(goGotObject.transform, MOVE_SPEED, parms3);
+            HOTween.To(goGotObject.transform, MOVE_SPEED, parms);
 
             yield return new WaitForSeconds(0.1f);
         }
@@ -1573,13 +1573,13 @@ public class EndlessDodge : MonoBehaviour
 
                     if (moveX != 0.00f || moveY != 0.00f)
                     {
-                        float axis1 = moveX < 0 ? moveX * -1 : moveX;
-                        float axis2 = moveY < 0 ? moveY * -1 : moveY;
+                        float absMoveX = moveX < 0 ? moveX * -1 : moveX;
+                        float absMoveY = moveY < 0 ? moveY * -1 : moveY;
 
-                        if (moveX < 0 && axis1 > axis2) MoveLeft();
-                        else if (moveX > 0 && axis1 > axis2) MoveRight();
-                        else if (moveY < 0 && axis2 > axis1) MoveDown();
-                        else if (moveY > 0 && axis2 > axis1) MoveUp();
+                        if (moveX < 0 && absMoveX > absMoveY) MoveLeft();
+                        else if (moveX > 0 && absMoveX > absMoveY) MoveRight();
+                        else if (moveY < 0 && absMoveY > absMoveX) MoveDown();
+                        else if (moveY > 0 && absMoveY > absMoveX) MoveUp();
                     }
                 }
             }
@@ -1903,11 +1903,11 @@ public class EndlessDodge : MonoBehaviour
                                                CharacterControl.Instance.CurrentCharacter.transform.position.y,
                                                CharacterControl.Instance.CurrentCharacter.transform.position.z);
 
-            TweenParms parms3 = new TweenParms().
+            TweenParms parms = new TweenParms().
                                     Prop("position", playerFinalPosition).
                                     OnComplete(RunCompleted);
 
-            HOTween.To(CharacterControl.Instance.CurrentCharacter.transform, MOVE_SPEED, parms3);
+            HOTween.To(CharacterControl.Instance.CurrentCharacter.transform, MOVE_SPEED, parms);
             CharacterControl.Instance.CurrentCharacter.AnimateRun();
 
             Vector2 previousSquare = currentSquare;
@@ -1932,11 +1932,11 @@ public class EndlessDodge : MonoBehaviour
                                                CharacterControl.Instance.CurrentCharacter.transform.position.y,
                                                CharacterControl.Instance.CurrentCharacter.transform.position.z);
 
-            TweenParms parms3 = new TweenParms().
+            TweenParms parms = new TweenParms().
                                     Prop("position", playerFinalPosition).
                                     OnComplete(RunCompleted);
 
-            HOTween.To(CharacterControl.Instance.CurrentCharacter.transform, MOVE_SPEED, parms3);
+            HOTween.To(CharacterControl.Instance.CurrentCharacter.transform, MOVE_SPEED, parms);
             CharacterControl.Instance.CurrentCharacter.AnimateRun();
 
             Vector2 previousSquare = currentSquare;
@@ -1961,11 +1961,11 @@ public class EndlessDodge : MonoBehaviour
                                                CharacterControl.Instance.CurrentCharacter.transform.position.y + 195,
                                                CharacterControl.Instance.CurrentCharacter.transform.position.z + 1);
 
-            TweenParms parms3 = new TweenParms().
+            TweenParms parms = new TweenParms().
                                     Prop("position", playerFinalPosition).
                                     OnComplete(RunCompleted);
 
-            HOTween.To(CharacterControl.Instance.CurrentCharacter.transform, MOVE_SPEED, parms3);
+            HOTween.To(CharacterControl.Instance.CurrentCharacter.transform, MOVE_SPEED, parms);
             CharacterControl.Instance.CurrentCharacter.AnimateRun();
 
             Vector2 previousSquare = currentSquare;
@@ -1990,11 +1990,11 @@ public class EndlessDodge : MonoBehaviour
                                                CharacterControl.Instance.CurrentCharacter.transform.position.y - 195,
                                                CharacterControl.Instance.CurrentCharacter.transform.position.z - 1);
 
-            TweenParms parms3 = new TweenParms().
+            TweenParms parms = new TweenParms().
                                     Prop("position", playerFinalPosition).
                                     OnComplete(RunCompleted);
 
-            HOTween.To(CharacterControl.Instance.CurrentCharacter.transform, MOVE_SPEED, parms3);
+            HOTween.To(CharacterControl.Instance.CurrentCharacter.transform, MOVE_SPEED, parms);
             CharacterControl.Instance.CurrentCharacter.AnimateRun();
 
             Vector2 previousSquare = currentSquare;

@@ -5,7 +5,7 @@ public class Meteor : MonoBehaviour {
 	public float speed;
 	public float spawnY;
 
-	private float minX = 850;
+	private float maxX = 850;
 	private float spawnX = -850;
 
 	void Start () 
@@ -18,7 +18,7 @@ public class Meteor : MonoBehaviour {
 	{
 		transform.Translate(speed * Time.deltaTime,speed * Time.deltaTime * -1 , 0);
 
-		if (transform.position.x > minX) 
+		if (transform.position.x > maxX) 
 		{
 			transform.position = new Vector3(spawnX, spawnY, 0f);
 		}

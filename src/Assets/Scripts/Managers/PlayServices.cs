@@ -11,7 +11,7 @@ public class PlayServices : MonoBehaviour {
 
 	private bool isOppeningAchievements;
 
-	private string isAchievementToReportAfterLogin = string.Empty;
+	private string achievementToReportAfterLogin = string.Empty;
 
 	void Awake()
 	{
@@ -33,10 +33,10 @@ public class PlayServices : MonoBehaviour {
 		if (success)
 		{
 			//If there was any achievement to report then unlock it
-			if(this.isAchievementToReportAfterLogin != string.Empty)
+			if(this.achievementToReportAfterLogin != string.Empty)
 			{			
-				this.UnlockAchievement(this.isAchievementToReportAfterLogin);
-				this.isAchievementToReportAfterLogin = string.Empty;
+				this.UnlockAchievement(this.achievementToReportAfterLogin);
+				this.achievementToReportAfterLogin = string.Empty;
 			}
 			//Else if the user was oppening achievements then open it
 			else if(isOppeningAchievements)
@@ -93,7 +93,7 @@ public class PlayServices : MonoBehaviour {
 			{
 				if(!this.AlreadyTriedAuth)
 				{
-					this.isAchievementToReportAfterLogin = achievementID;
+					this.achievementToReportAfterLogin = achievementID;
 					GooglePlayGames.PlayGamesPlatform.Instance.Authenticate(OnUserAuthenticated);
 				}
 			}
@@ -169,10 +169,10 @@ public class PlayServices : MonoBehaviour {
 		{
 			UnityEngine.Debug.Log("Authenticated Game Center");
 			//If there was any achievement to report then unlock it
-			if(this.isAchievementToReportAfterLogin != string.Empty)
+			if(this.achievementToReportAfterLogin != string.Empty)
 			{			
-				this.UnlockAchievement(this.isAchievementToReportAfterLogin);
-				this.isAchievementToReportAfterLogin = string.Empty;
+				this.UnlockAchievement(this.achievementToReportAfterLogin);
+				this.achievementToReportAfterLogin = string.Empty;
 			}
 			//Else if the user was oppening achievements then open it
 			else if(isOppeningAchievements)

@@ -312,13 +312,13 @@ public class BannerSystem : MonoBehaviour {
 				// Coins available for WIN A prize
 				if(PDSaveManager.Coins >= FIRST_WINAPRIZE_PRICE && PowerupsController.Instance.CanPurchaseAnyPowerupForCurrentCharacter())
 				{
-					int num = UnityEngine.Random.Range(0,100);
-					if(num <= 50)
+					int rnd = UnityEngine.Random.Range(0,100);
+					if(rnd <= 50)
 					{
                         CurrentTrack3 = TRACK_TYPE.UPGRADE;						
 						ShowTrackUpgradeStore();
 					}
-					else if(num <= 80)
+					else if(rnd <= 80)
 					{
 						if(!CharacterControl.Instance.HasAllCharacters())
 						{
@@ -334,9 +334,9 @@ public class BannerSystem : MonoBehaviour {
 				}
 				else if(PDSaveManager.Coins >= FIRST_WINAPRIZE_PRICE)
 				{
-					int num = UnityEngine.Random.Range(0,100);
+					int rnd = UnityEngine.Random.Range(0,100);
 
-					if(num <= 50)
+					if(rnd <= 50)
 					{
 						if(!CharacterControl.Instance.HasAllCharacters())
 						{
@@ -352,9 +352,9 @@ public class BannerSystem : MonoBehaviour {
 				}
 				else if(PowerupsController.Instance.CanPurchaseAnyPowerupForCurrentCharacter())
 				{
-					int num = UnityEngine.Random.Range(0,100);
+					int rnd = UnityEngine.Random.Range(0,100);
 
-					if(num <= 80)
+					if(rnd <= 80)
 					{
                         CurrentTrack3 = TRACK_TYPE.UPGRADE;
                         ShowTrackUpgradeStore();
