@@ -16,21 +16,21 @@ public class Shield : MonoBehaviour {
                 if (PDSaveManager.deflectedFireballs >= 10)
                 {
                     #if UNITY_ANDROID
-                    PlayServices.Instance.UnlockAchievement("CgkI-KHh4tYGEAIQJA");
+                    PlayServices.Instance.UnlockAchievement(PixelDodger.GPGSIds.achievement_deflector);
                     #endif
                 }
 
                 if (PDSaveManager.deflectedFireballs >= 100)
                 {
                     #if UNITY_ANDROID
-                    PlayServices.Instance.UnlockAchievement("CgkI-KHh4tYGEAIQJQ");
+                    PlayServices.Instance.UnlockAchievement(PixelDodger.GPGSIds.achievement_protector);
                     #endif
                 }
 
                 if (PDSaveManager.deflectedFireballs >= 1000)
                 {
                     #if UNITY_ANDROID
-                    PlayServices.Instance.UnlockAchievement("CgkI-KHh4tYGEAIQJg");
+                    PlayServices.Instance.UnlockAchievement(PixelDodger.GPGSIds.achievement_come_to_daddy);
                     #endif
                 }
             }

@@ -370,10 +370,10 @@ public class StoreUINew : MonoBehaviour
                     }
 
 					if (numMaxed >= 1) {
-						PlayServices.Instance.UnlockAchievement ("CgkI-KHh4tYGEAIQIg");
+						PlayServices.Instance.UnlockAchievement (PixelDodger.GPGSIds.achievement_epic_character);
                     }
 					if (numMaxed >= 5) {
-						PlayServices.Instance.UnlockAchievement ("CgkI-KHh4tYGEAIQIw");
+						PlayServices.Instance.UnlockAchievement (PixelDodger.GPGSIds.achievement_epic_party);
                     }
 
 
