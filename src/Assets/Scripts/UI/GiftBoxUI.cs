@@ -135,7 +135,7 @@ public class GiftBoxUI : MonoBehaviour
 
 		SoundController.Instance.PlayEffect(SoundController.Instance.snd_ui_gift_reward, 1f);
 
-		Tapjoy.TrackEvent("prize", "coins prize", Source.ToString(), null, "coins prized", (long)randomCoins, "total coins prized", (long)PDSaveManager.prizedCoinsTotal, null, 0L);
+		Tapjoy.TrackEvent("prize", "coins prize", Source.ToString(), null, "coins prized", randomCoins, "total coins prized", PDSaveManager.prizedCoinsTotal, null, 0L);
 
 		yield return new WaitForSeconds(0.1f);
 		PrizeBg.gameObject.SetActive(true);
@@ -231,7 +231,7 @@ public class GiftBoxUI : MonoBehaviour
 
 		SoundController.Instance.PlayEffect(SoundController.Instance.snd_ui_gift_reward, 1f);
 
-		Tapjoy.TrackEvent("prize", "coins prize", Source.ToString() + " x3 VIDEO", null, (long)smallRand);
+		Tapjoy.TrackEvent("prize", "coins prize", Source.ToString() + " x3 VIDEO", null, smallRand);
 	}
 
 	public void DuplicateVideoHandler(GameEventArg evt)

@@ -382,7 +382,7 @@ public class StoreUINew : MonoBehaviour
                     TypeOfShareImageTaken = PopupShare.POPUP_SHARE_TYPE.FULL_UPGRADE;
                     Invoke("ShowSharePopup", 0.5f);
 				}
-				Tapjoy.TrackEvent ("coins spent", "powerup purchased", p.ToString (), null, (long)PowerupsController.Instance.GetPowerupCost (powerupSlot));
+				Tapjoy.TrackEvent ("coins spent", "powerup purchased", p.ToString (), null, PowerupsController.Instance.GetPowerupCost (powerupSlot));
 
                 var CustomEventData = new Dictionary<string, object>();
                 CustomEventData.Add("product", "Character Powerup");
@@ -645,7 +645,7 @@ public class StoreUINew : MonoBehaviour
         if (CoreServices.Instance.HasController())
             LimitedTimeOfferPopupControllerFirstSelect_IAP.GetComponent<Button>().Select();
 
-        Tapjoy.TrackEvent("limited time offer", "limited time offer shown", "Purchase 3 Characters", (string)null, 1L);
+        Tapjoy.TrackEvent("limited time offer", "limited time offer shown", "Purchase 3 Characters", null, 1L);
     }
 
     void IAPOfferPurchasedEvent(GameEventArg ev)
