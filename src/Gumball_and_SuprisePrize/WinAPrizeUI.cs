@@ -214,6 +214,7 @@ public class WinAPrizeUI : MonoBehaviour
 		{
 			PixelDodgeManager.Instance.ShowPurchaseCoinsUI();
 			WasOpened = false;
+			usedGumballMachine = false;
 		}
 	}
 

@@ -50,8 +50,10 @@ namespace PixelDodgers.Tests
             int prize = PDSaveManager.Coins - coins;
             Assert.InRange(prize, 40, 99);
             Assert.Contains("GiftBoxUI/doubleGiftButton", game.Screen());
+            int counted = EventTracker.TotalCoinsPickedUp;
             game.Run("call GiftBoxUI.DuplicateGift", "wait 6");
             Assert.Equal(coins + 3 * prize, PDSaveManager.Coins);
+            Assert.Equal(counted + 2 * prize, EventTracker.TotalCoinsPickedUp);
             Assert.Equal(1, EventTracker.VideosPlayedForDoubleCoinFreeGift);
             Assert.DoesNotContain("GiftBoxUI/doubleGiftButton", game.Screen());
         }

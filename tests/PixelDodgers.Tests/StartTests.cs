@@ -79,8 +79,13 @@ namespace PixelDodgers.Tests
             PDSaveManager.Coins = 321;
             PDSaveManager.isMap2Locked = false;
             game.Run("call MainMenuUI.NextMap", "wait 1", "call PixelDodgeManager.ShowSettings", "wait 1", "call SettingsButtonSound.Toggle", "quit");
+            EventTracker.BestTime = 50;
+            EventTracker.HeartsLostTotal = 3;
+            EventTracker.Save();
+            EventTracker.BestTime = EventTracker.HeartsLostTotal = 0;
             game.Restart();
             Assert.Equal("321", game.Inspect("PDSaveManager.Coins"));
+            Assert.Equal((50, 3), (EventTracker.BestTime, EventTracker.HeartsLostTotal));
             Assert.Equal("CITY", game.Inspect("MapController.CurrentMap"));
             Assert.Contains("MainMenuUI/StartButton", game.Screen());
         }

@@ -73,6 +73,7 @@ namespace PixelDodgers.Tests
             using var game = OpenStore();
             game.Run("call StoreUINew.NextCharacterRight", "wait 1");
             Assert.Contains("PurchaseFailed", game.Run("call StoreUINew.PurchaseCharacter", "wait 1"));
+            Assert.False(PurchaseManager.Instance.IsCurrentlyPurchasing);
             Assert.False(CharacterControl.Instance.IsCharacterUNLocked(CharacterControl.CHARACTERS.ZOMBIE));
             game.Run("call PixelDodgeManager.ShowPurchaseCoinsUI", "wait 1", "call StorePurchaseCoinsUI.PurchaseOption 2", "wait 1");
             Assert.Equal(0, PDSaveManager.Coins);
@@ -95,8 +96,12 @@ namespace PixelDodgers.Tests
         [Fact]
         public void TheGumballMachineTakesCoinsAndGivesANewCharacter()
         {
-            using var game = OpenStore(600);
-            game.Run("call PixelDodgeManager.ShowWinPrizeFromStore", "wait 1", "call WinAPrizeUI.OpenPrize", "wait 6");
+            using var game = OpenStore(100);
+            game.Run("call PixelDodgeManager.ShowWinPrizeFromStore", "wait 1", "call WinAPrizeUI.OpenPrizeFromGumballMachine", "wait 1");
+            Assert.Equal(0, PDSaveManager.prizedUnlocked);
+            Assert.Contains("StorePurchaseCoinsUI", game.Screen());
+            PDSaveManager.Coins = 600;
+            game.Run("call StorePurchaseCoinsUI.Cancel", "wait 1", "call WinAPrizeUI.OpenPrizeFromGumballMachine", "wait 6");
             Assert.Equal(100, PDSaveManager.Coins);
             Assert.Equal(1, PDSaveManager.prizedUnlocked);
             var prize = CharacterControl.Instance.Characters.Select(c => c.GetComponent<DodgerPlayer>().Type)

@@ -67,9 +67,11 @@ public class EventTracker : MonoBehaviour
         PlayerPrefs.SetInt("CoinsPerGame", CoinsPerGame);
         PlayerPrefs.SetInt("PortalsPerGame", PortalsPerGame);
         PlayerPrefs.SetInt("MissionsCompleted", MissionsCompleted);
+        PlayerPrefs.SetInt("BestTime", BestTime);
         PlayerPrefs.SetInt("DodgeMovesTotal", DodgeMovesTotal);
         PlayerPrefs.SetInt("DodgeMovesPerGame", DodgeMovesPerGame);
         PlayerPrefs.SetInt("HeartsPickedTotal", HeartsPickedTotal);
+        PlayerPrefs.SetInt("HeartsLostTotal", HeartsLostTotal);
         PlayerPrefs.SetInt("PortalsMissedTotal", PortalsMissedTotal);
         PlayerPrefs.SetInt("PortalsUsedTotal", PortalsUsedTotal);
         PlayerPrefs.SetInt("CoinsNotPickedPerGame", CoinsNotPickedPerGame);
@@ -104,6 +106,7 @@ public class EventTracker : MonoBehaviour
         DodgeMovesTotal = PlayerPrefs.GetInt("DodgeMovesTotal");
         DodgeMovesPerGame = PlayerPrefs.GetInt("DodgeMovesPerGame");
         HeartsPickedTotal = PlayerPrefs.GetInt("HeartsPickedTotal");
+        HeartsLostTotal = PlayerPrefs.GetInt("HeartsLostTotal");
         PortalsMissedTotal = PlayerPrefs.GetInt("PortalsMissedTotal");
         PortalsUsedTotal = PlayerPrefs.GetInt("PortalsUsedTotal");
         CoinsNotPickedPerGame = PlayerPrefs.GetInt("CoinsNotPickedPerGame");

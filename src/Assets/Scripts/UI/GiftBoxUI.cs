@@ -212,7 +212,7 @@ public class GiftBoxUI : MonoBehaviour
 		PDSaveManager.Coins += randomCoins * 2;
 		PDSaveManager.prizedCoinsTotal += randomCoins * 2;
 
-		EventManager.TriggerEvent("PDCoinReceived", new PDGameCoinEvent{amount = randomCoins, source = "GIFT"});
+		EventManager.TriggerEvent("PDCoinReceived", new PDGameCoinEvent{amount = randomCoins * 2, source = "GIFT"});
 
 		PDSaveManager.SaveData();
 

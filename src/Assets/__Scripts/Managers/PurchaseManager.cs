@@ -260,6 +260,7 @@ public class PurchaseManager : MonoBehaviour, IStoreListener
     }
 
 	public void OnPurchaseFailed(Product product, PurchaseFailureReason failureReason) {
+        IsCurrentlyPurchasing = false;
         EventManager.TriggerEvent("PurchaseFailed", new GameEventArg());
         Debug.Log(string.Format("PURCHASE OnPurchaseFailed: FAIL. Product: '{0}', PurchaseFailureReason: {1}", product.definition.storeSpecificId, failureReason));
     }
