@@ -37,7 +37,7 @@ namespace Player
                     default: output.WriteLine("unknown command: " + words[0] + " (wait, key, swipe, pad, axis, call, show, inspect, quit)"); break;
                 }
             }
-            catch (Exception e) when (e is ArgumentException || e is FormatException || e is IndexOutOfRangeException || e is MissingMemberException || e is InvalidOperationException)
+            catch (Exception e) when (e is ArgumentException || e is FormatException || e is IndexOutOfRangeException || e is MissingMemberException || e is InvalidOperationException || e is OverflowException || e is InvalidCastException)
             {
                 output.WriteLine("error: " + e.Message);
             }

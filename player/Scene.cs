@@ -278,6 +278,7 @@ namespace Player
             pickups.ForestLava = Placed(Comp<ForestLava>("ForestLava", World(maps, MapController.MAP_NAME.FOREST), true, typeof(Animator)), 2000, 2000);
             var ivy = Obj("JungleIvy", World(maps, MapController.MAP_NAME.JUNGLE), false, typeof(Animator));
             ivy.tag = "JungleIvy";
+            Clips(ivy, new AnimationClip("explode").Key(1f, "", false));
             Collider(ivy, 80, 80);
             pickups.JungleIvy = ivy.transform;
         }
@@ -312,7 +313,7 @@ namespace Player
             Placed(previous, -250, 0); Placed(next, 250, 0);
             for (int i = 2; i < menuButtons.Length; i++) Placed(menuButtons[i], -375 + 250 * (i - 2), -300);
             previous.navigation = new Navigation { mode = Navigation.Mode.Explicit, selectOnRight = start, selectOnDown = menuButtons[2] };
-            next.navigation = new Navigation { mode = Navigation.Mode.Explicit, selectOnLeft = start, selectOnDown = menuButtons[3] };
+            next.navigation = new Navigation { mode = Navigation.Mode.Explicit, selectOnLeft = start, selectOnDown = menuButtons[5] };
             start.navigation = new Navigation { mode = Navigation.Mode.Explicit, selectOnLeft = previous, selectOnRight = next, selectOnDown = menuButtons[3] };
             foreach (Button b in menuButtons.Append(start)) b.gameObject.AddComponent<GamepadNavigationFailsafe>();
             locale.ObjectsToTranslate = menuTexts;

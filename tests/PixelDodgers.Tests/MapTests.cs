@@ -73,6 +73,20 @@ namespace PixelDodgers.Tests
             Assert.True(lastX < -195 - 60);
         }
         [Fact]
+        public void TheKrakenTamerWantsTwoMinutesInTheAbyssWhateverTheTimerStartsAt()
+        {
+            using var game = new Game();
+            PDSaveManager.isMap10Locked = false;
+            game.Run("call MainMenuUI.PreviousMap", "wait 1", "call MainMenuUI.PreviousMap", "wait 1");
+            Assert.Equal(MapController.MAP_NAME.ABYSS, MapController.Instance.CurrentMap);
+            PowerupsController.Instance.PowerupsForCurrentCharacter.Add(PowerupsController.POWERUPS.RUNNER2);
+            var round = game.Play(1, true);
+            game.Run("wait 2");
+            Assert.True(round.timer > 120);
+            Assert.DoesNotContain(Achievements.KrakenTamer, GooglePlayGames.PlayGamesPlatform.Instance.Load().Achievements);
+        }
+
+        [Fact]
         public void WorldIdsLocksAndTopTimesFollowTheModeRules()
         {
             using var game = new Game();

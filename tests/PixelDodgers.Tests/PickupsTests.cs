@@ -97,6 +97,24 @@ namespace PixelDodgers.Tests
         }
 
         [Fact]
+        public void TheJungleIvyExplodesUnderACharacterWhoStepsOnIt()
+        {
+            using var game = new Game();
+            PDSaveManager.isMap9Locked = false;
+            for (int i = 0; i < 8; i++) game.Run("call MainMenuUI.NextMap", "wait 1");
+            Assert.Equal(MapController.MAP_NAME.JUNGLE, MapController.Instance.CurrentMap);
+            var round = game.Play(1, true);
+            var ivy = PickupsManager.Instance.JungleIvy.gameObject;
+            Assert.True(game.WaitUntil(() => PickupsManager.Instance.IsJungleIvyOpen, 10));
+            MoveTo(game, round, PickupsManager.Instance.currentSquareJungleIvy);
+            Assert.Equal("explode", ivy.GetComponent<Animator>().Triggers.Last());
+            Assert.True(ivy.activeSelf);
+            Assert.False(PickupsManager.Instance.IsJungleIvyOpen);
+            Assert.True(round.CharacterCurrentLives < 3 || round.gotPoison);
+            Assert.True(game.WaitUntil(() => !ivy.activeSelf, 1));
+        }
+
+        [Fact]
         public void ThePortalWarpsToAnotherWorldInTheUniversalModeOnly()
         {
             using var game = new Game();

@@ -22,6 +22,7 @@ namespace PixelDodgers.Tests
         {
             using var game = new Game();
             var round = StartRound(game);
+            Assert.Equal(1.5f, round.levelDifficulty.TimeBetweenSpawns);
             Assert.Contains("game_ui/game_ui_timer", game.Screen());
 
             game.Run("key LeftArrow", "wait 1");
@@ -91,6 +92,9 @@ namespace PixelDodgers.Tests
             game.Run("axis Horizontal -1", "wait 0.2", "axis Horizontal 0", "wait 0.2");
             Assert.Equal("PreviousButton", EventSystem.current.currentSelectedGameObject.name);
             game.Run("call MainMenuUI.PreviousMap", "wait 1");
+            EventSystem.current.SetSelectedGameObject(GameObject.Find("NextButton"));
+            game.Run("axis Vertical -1", "wait 0.2", "axis Vertical 0", "wait 0.2");
+            Assert.Equal("LeaderboardButton", EventSystem.current.currentSelectedGameObject.name);
 
             var round = game.Play();
             game.Run("axis Vertical 1", "wait 0.5", "axis Vertical 0", "wait 0.5");

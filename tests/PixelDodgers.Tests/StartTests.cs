@@ -105,6 +105,7 @@ namespace PixelDodgers.Tests
             Assert.StartsWith("unknown command: jump", game.Run("jump"));
             Assert.StartsWith("error:", game.Run("wait soon"));
             Assert.StartsWith("error:", game.Run("call NoSuchType.Go"));
+            Assert.StartsWith("error:", game.Run("call PixelDodgeManager.NotifyNextGift 99999999999"));
             Assert.StartsWith("error:", game.Run("inspect MapController.NoSuchMember"));
             Assert.Equal("StoreUINew is not on screen: nothing called", game.Run("call StoreUINew.Play").Trim());
             Assert.Equal("SUNSET", game.Inspect("MapController.CurrentMap"));

@@ -226,6 +226,7 @@ public class EndlessDodge : MonoBehaviour
     /// Flag to check if char has been hit by a squid.
     /// </summary>
     private bool wasHitByKrakenAtLeastOnce = false; // Flag to check if char has been hit by a squid
+    private float timerStart = 0;                   // Time the timer started at (a powerup can start it later than zero)
 
     private int touchdowns = 0;                    // Counter to update achievements
 
@@ -1200,22 +1201,22 @@ public class EndlessDodge : MonoBehaviour
     {
         if (timer == 0 && PowerupsController.Instance.HasPowerup(PowerupsController.POWERUPS.RUNNER2))
         {
-            timer = 120;
+            timer = timerStart = 120;
         }
         else if (timer == 0 && PowerupsController.Instance.HasPowerup(PowerupsController.POWERUPS.RUNNER))
         {
-            timer = 30;
+            timer = timerStart = 30;
         }
         else if (timer == 0 && PowerupsController.Instance.HasPowerup(PowerupsController.POWERUPS.TIME_MACHINE))
         {
-            timer = 100;
+            timer = timerStart = 100;
         }
 
         timer += Time.deltaTime;
 
         // Check if two minutes have passed and char has not been hit by squid to unlock achievement
         if (MapController.Instance.CurrentMap == MapController.MAP_NAME.ABYSS && !PDSaveManager.IsPlayingEndless &&
-            !wasHitByKrakenAtLeastOnce && Mathf.FloorToInt(timer) == 120)
+            !wasHitByKrakenAtLeastOnce && Mathf.FloorToInt(timer - timerStart) == 120)
         {
 #if UNITY_ANDROID
             PlayServices.Instance.UnlockAchievement(Achievements.KrakenTamer);

@@ -85,6 +85,7 @@ public class LevelDifficulty  {
 
 	public void LevelUpDifficulty(int times = 1)
 	{
+		if (times < 1) { DifficultyLevel += times; return; }
 		DifficultyLevel++;
 
 		if (DifficultyLevel > 0)

@@ -266,7 +266,8 @@ public class PickupsManager : MonoBehaviour
 	public void ExplodeJungleIvy()
 	{
 		JungleIvy.GetComponent<Animator>().SetTrigger("explode");
-		RemoveJungleIvy();
+		IsJungleIvyOpen = false;
+		usedSquares.Remove(JungleIvy);
 	}
 
 	private void RemoveJungleIvy()
