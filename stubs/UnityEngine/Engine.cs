@@ -195,7 +195,7 @@ namespace UnityEngine
         }
 
         internal static void Destroy(Object o) { if (o != null && !pendingDestroy.Contains(o)) pendingDestroy.Add(o); }
-        internal static void DestroyNow(Object o) { if (o is GameObject g) Kill(g); else if (o is Component c) KillComponent(c); }
+        internal static void DestroyNow(Object o) { if (o is GameObject g) Kill(g); else if (o is Component c) KillComponent(c); else if (o != null) o.destroyed = true; }
 
         static void Kill(GameObject g)
         {

@@ -38,6 +38,10 @@ namespace PixelDodgers.Tests
             game.Run("call SettingsButtonFacebook.Toggle", "wait 1");
             Assert.Null(FacebookController.Instance.MyProfile);
             Assert.Contains("SettingsButtonFacebook/Text \"connect\"", game.Screen());
+            FacebookController.Instance.CallLogin();
+            FacebookController.Instance.CallLogout();
+            game.Run("wait 1");
+            Assert.DoesNotContain("EXCEPTION", game.Output);
             game.Restart();
             Assert.False(FB.IsLoggedIn);
             int coins = PDSaveManager.Coins;
@@ -53,6 +57,8 @@ namespace PixelDodgers.Tests
             Profile(game, "Bartholomewsonnyboy Friend");
             ScoresTable.Put("2", new Dictionary<string, int> { ["SUNSET"] = 77, ["JUMPER"] = 5 });
             game.Die();
+            var track = game.Get<FacebookBannerTrack>();
+            track.FriendBoxes[4].gameObject.SetActive(true);
             BannerSystem.Instance.BannerBottomFacebook.gameObject.SetActive(true);
             Assert.Contains("ConnectContainer/ConnectPriceInButton/ConnectPriceInButtonAmount \"+100\"", game.Screen());
             game.Run("call FacebookBannerTrack.Connect", "wait 3");
@@ -60,6 +66,12 @@ namespace PixelDodgers.Tests
             Assert.Contains("FriendBox2/Name \"Bartholomewsonnyboy \"", screen);
             Assert.Contains("FriendBox2/Score \"77\"", screen);
             Assert.Contains("FriendBox1/Name \"Ana Dodger\"", screen);
+            Assert.DoesNotContain("FriendBox5", screen);
+            var picture = track.FriendBoxes[0].GetChild(0).GetComponent<UnityEngine.UI.Image>().sprite;
+            track.gameObject.SetActive(false);
+            track.gameObject.SetActive(true);
+            game.Run("wait 0");
+            Assert.True(picture == null);
             Assert.DoesNotContain("Loader", screen);
             Assert.DoesNotContain("+100", screen);
 
@@ -78,6 +90,7 @@ namespace PixelDodgers.Tests
             Assert.False(FacebookController.Instance.IsLoggedIn());
             Assert.Equal(0, PDSaveManager.Coins);
             Assert.Contains("SettingsButtonFacebook/Text \"connect\"", game.Screen());
+            Assert.DoesNotContain(Achievements.SocialDodger, GooglePlayGames.PlayGamesPlatform.Instance.Load().Achievements);
         }
     }
 }

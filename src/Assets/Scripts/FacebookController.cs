@@ -52,11 +52,10 @@ public class FacebookController : MonoBehaviour
         if (HandleResultError(result) == null)
         {
             GetMyProfile();
+            PlayServices.Instance.UnlockAchievement(Achievements.SocialDodger);
         }
 
         EventManager.TriggerEvent("FacebookLoginComplete", null);
-
-        PlayServices.Instance.UnlockAchievement(Achievements.SocialDodger);
     }
 
 
@@ -156,6 +155,10 @@ public class FacebookController : MonoBehaviour
         yield return url;
         www.LoadImageIntoTexture(textFb2);
         user.texturePicture = textFb2;
+        if (MyProfile == null)
+        {
+            yield break;
+        }
         if (user.id == MyProfile.id)
         {
             MyProfile.texturePicture = user.texturePicture;

@@ -229,11 +229,11 @@ public class FacebookBannerTrack : MonoBehaviour
 					}
 					else
 					{
-						sortedList.RemoveRange(0, sortedList.Count - 4);
+						sortedList.RemoveRange(0, sortedList.Count - 5);
 					}
 				}
 
-				for(int i = 0; i < 5 && i < sortedScoresList.Count; i++)
+				for(int i = 0; i < 5; i++)
 				{
 					Transform box = FriendBoxes[i];
 					Debug.Log("FACEBOOK BANNER SORTED LIST BOX: " + box.name);
@@ -326,7 +326,12 @@ public class FacebookBannerTrack : MonoBehaviour
 	{
 		if(avatar != null)
 		{
-			box.GetChild(0).GetComponent<Image>().sprite = avatar;
+			Image picture = box.GetChild(0).GetComponent<Image>();
+			if(picture.sprite != DefaultAvatar)
+			{
+				Destroy(picture.sprite);
+			}
+			picture.sprite = avatar;
 		}
 
 		box.GetChild(1).GetComponent<Text>().text = name;
