@@ -149,7 +149,7 @@ namespace UnityEngine
         }
         public Texture2D texture { get { var t = new Texture2D(2, 2); LoadImageIntoTexture(t); return t; } }
         public void LoadImageIntoTexture(Texture2D t) { if (bytes != null) t.LoadImage(bytes); }
-        public static string EscapeURL(string s) => Uri.EscapeDataString(s);
+        public static string EscapeURL(string s) => Uri.EscapeDataString(s).Replace("%20", "+");
         public void Dispose() { }
     }
 }

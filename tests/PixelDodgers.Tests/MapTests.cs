@@ -71,6 +71,12 @@ namespace PixelDodgers.Tests
             float lastX = fireball.transform.position.x;
             Assert.True(game.WaitUntil(() => { if (round.dodgers.Contains(fireball.gameObject)) lastX = fireball.transform.position.x; return !round.dodgers.Contains(fireball.gameObject); }, 5));
             Assert.True(lastX < -195 - 60);
+
+            // Sound switched off while the wall hums: its going down still stops the hum
+            Assert.True(SoundController.Instance.looped_effects.isPlaying);
+            PDSaveManager.sound = 1;
+            wall.AnimateDown();
+            Assert.False(SoundController.Instance.looped_effects.isPlaying);
         }
         [Fact]
         public void TheKrakenTamerWantsTwoMinutesInTheAbyssWhateverTheTimerStartsAt()

@@ -12,7 +12,9 @@ namespace PixelDodgers.Tests
         {
             game.Run("call MainMenuUI.TapToStart", "wait 1");
             Assert.Contains("PopupUI/Content/TUTORIAL_SWIPE", game.Screen());
-            game.Run("call PopupUI.Continue", "wait 1", "call PopupUI.Continue", "wait 1", "call PopupUI.Continue", "wait 1");
+            game.Run("call PopupUI.Continue", "call PopupUI.Continue", "wait 1");
+            Assert.Contains("PopupUI/Content/TUTORIAL_GOOD_STUFF", game.Screen());
+            game.Run("call PopupUI.Continue", "wait 1", "call PopupUI.Continue", "wait 1");
             Assert.True(game.Get<EndlessDodge>().gameStarted);
             return game.Get<EndlessDodge>();
         }

@@ -17,6 +17,7 @@ namespace PixelDodgers.Tests
             Assert.Equal("SUNSET", game.Inspect("MapController.CurrentMap"));
             Assert.Equal("JERRY", game.Inspect("PDSaveManager.LastPlayer"));
             Assert.True(game.Get<SoundController>().music_menu.isPlaying);
+            Assert.Contains("OpenURL: mailto:?subject=Pixel%20Dodgers%20support", game.Run("call MainMenuUI.SendEmail"));
         }
 
         [Fact]

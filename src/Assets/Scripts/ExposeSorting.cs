@@ -18,6 +18,7 @@ public class ExposeSorting : MonoBehaviour
     void Update()
     {
         GetComponent<Renderer>().sortingOrder = sortingOrder;
+        GetComponent<Renderer>().sortingLayerName = sortingLayer;
 
     }
 }

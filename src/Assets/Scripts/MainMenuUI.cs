@@ -420,7 +420,7 @@ public class MainMenuUI : MonoBehaviour {
 
 	public void SendEmail()
 	{
-		Application.OpenURL("mailto:?subject=" + WWW.EscapeURL("Pixel Dodgers support"));
+		Application.OpenURL("mailto:?subject=" + System.Uri.EscapeDataString("Pixel Dodgers support"));
 	}
 
 	public void ResetMainMenuEffects()

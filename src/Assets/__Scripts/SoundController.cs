@@ -100,7 +100,7 @@ public class SoundController : MonoBehaviour
 	}
 
 	public void StopLoopedEffect() {
-		if (PDSaveManager.sound != 1) {
+		if (PDSaveManager.sound != 1 || looped_effects.isPlaying) {
 			looped_effects.volume = 0;
 			looped_effects.Stop();
 		}

@@ -60,6 +60,7 @@ public class PixelDodgeUI : MonoBehaviour {
 		EventManager.StopListening("PDCoinReceived", HandleCoinReceived);
 		EventManager.StopListening("PDHeartReceived", HandleHeartReceived);
 		EventManager.StopListening("PDHeartLost", HandleHeartLost);
+		EventManager.StopListening("PDUIChangeState", HandleStateChanged);
 		EventManager.StopListening("PDGameOver", HandleGameOver);
 		EventManager.StopListening("PDGameStarted", HandleGameStarted);
 		EventManager.StopListening("PDGameContinued", HandleGameContinued);

@@ -46,6 +46,7 @@ public class PopupUI : MonoBehaviour {
 
     public void Continue() {
         SoundController.Instance.PlayEffect(SoundController.Instance.snd_ui_click, 0.5f, 1f);
+        CancelInvoke("ContinueDelayed");
         Invoke("ContinueDelayed", 0.2f);
         
     }

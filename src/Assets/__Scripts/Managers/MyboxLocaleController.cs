@@ -132,9 +132,9 @@ public class MyboxLocaleController : MonoBehaviour {
 		} else if(characterDifference > 3){
 			return ui_text.fontSize + (FONTSIZE_MODIFICATION * 3);
 		} else if(characterDifference > 2){
-			return ui_text.fontSize - (FONTSIZE_MODIFICATION * 2);
+			return ui_text.fontSize + (FONTSIZE_MODIFICATION * 2);
 		} else if(characterDifference > 1.3){
-			return ui_text.fontSize - FONTSIZE_MODIFICATION;
+			return ui_text.fontSize + FONTSIZE_MODIFICATION;
 		}
 		return ui_text.fontSize;
 	}
