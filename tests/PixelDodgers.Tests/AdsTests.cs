@@ -23,6 +23,14 @@ namespace PixelDodgers.Tests
             Assert.False(round.isGameOver);
             Assert.False(round.canContinue);
             Assert.Equal(1, EventTracker.VideosPlayedTotal);
+
+            // The second death's screenshot takes the place of the first
+            var shot = ShareService.Instance.SavedScreenshot;
+            round.AwardLaser();
+            game.Run("wait 8");
+            Assert.True(round.isGameOver);
+            Assert.NotSame(shot, ShareService.Instance.SavedScreenshot);
+            Assert.True(shot == null);
         }
 
         [Fact]

@@ -98,6 +98,7 @@ namespace PixelDodgers.Tests
             game.Run("key K");
             string png = Directory.GetFiles(game.Data, "screen_512x512_*.png").Single();
             Assert.Equal(new byte[] { 137, 80, 78, 71 }, File.ReadAllBytes(png).Take(4));
+            Assert.True(UnityEngine.RenderTexture.active == null && game.Get<ScreenshotTaker>().rt == null);
         }
         [Fact]
         public void ThePlayerRefusesWhatItCannotDoInOneLineAndGoesOn()

@@ -82,6 +82,7 @@ namespace PixelDodgers.Tests
             game.Run("call StoreUINew.PurchaseCharacter", "wait 2");
             Assert.True(CharacterControl.Instance.IsCharacterUNLocked(CharacterControl.CHARACTERS.ZOMBIE));
             Assert.Contains("PopupShare/Content", game.Screen());
+            var (shot, sprite) = (ShareImage.Instance.SavedScreenshot, ShareImage.Instance.SavedScreenshotSprite);
             game.Run("call StorePurchaseCoinsUI.PurchaseOption 2", "wait 1");
             Assert.Equal(1000, PDSaveManager.Coins);
             var offer = game.Get<StoreLimitedOfferPopup_IAP>();
@@ -89,6 +90,8 @@ namespace PixelDodgers.Tests
             game.Run("call StoreUINew.PurchaseLimitedTimeOffer_IAP", "wait 1");
             foreach (string id in offer.OfferStoreIds)
                 Assert.True(CharacterControl.Instance.IsCharacterUNLocked(PurchaseManager.Instance.IsProductIdValidCharacter(id)));
+            game.Run("call PopupShare.Close", "wait 1", "call StoreUINew.NextCharacterRight", "wait 1", "call StoreUINew.PurchaseCharacter", "wait 2");
+            Assert.True(shot == null && sprite == null);
             game.Get<SettingsButtonRestore>().RestorePurchases();
             Assert.Contains("Not supported on this platform. Current = Android", game.Output);
         }

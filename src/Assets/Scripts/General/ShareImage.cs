@@ -110,6 +110,11 @@ public class ShareImage : MonoBehaviour {
 
             shareText.ReadPixels(new Rect(0, 0, resWidth, resHeight), 0, 0);
             shareText.Apply();
+            if (SavedScreenshot != null)
+            {
+                Destroy(SavedScreenshotSprite);
+                Destroy(SavedScreenshot);
+            }
             SavedScreenshot = shareText;
             // Sprite creation
             SavedScreenshotSprite = Sprite.Create(SavedScreenshot, new Rect(0, 0, SavedScreenshot.width, SavedScreenshot.height), new Vector2(0.5f, 0.5f));

@@ -127,6 +127,11 @@ public class ShareService : MonoBehaviour
             RenderTexture.active = rt;
             screenShot.ReadPixels(new Rect(0, 0, resWidth, resHeight), 0, 0);
             screenShot.Apply();
+            if (SavedScreenshot != null)
+            {
+                Destroy(GameoverPhoto.sprite);
+                Destroy(SavedScreenshot);
+            }
             SavedScreenshot = screenShot;
             SaveScreenshot();
             MyCamera.targetTexture = null;

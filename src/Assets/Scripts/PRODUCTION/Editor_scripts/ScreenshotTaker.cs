@@ -41,7 +41,10 @@ public class ScreenshotTaker : MonoBehaviour
             screenShot.ReadPixels(new Rect(0, 0, resWidth, resHeight), 0, 0);
             screenShot.Apply(false);
             GetComponent<Camera>().targetTexture = null;
+            RenderTexture.active = null;
+            DestroyImmediate(rt);
             byte[] bytes = screenShot.EncodeToPNG();
+            DestroyImmediate(screenShot);
             string filename = ScreenShotName(resWidth, resHeight);
             System.IO.File.WriteAllBytes(filename, bytes);
             Debug.Log(string.Format("Took screenshot to: {0}", filename));
