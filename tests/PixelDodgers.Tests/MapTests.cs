@@ -78,6 +78,7 @@ namespace PixelDodgers.Tests
             wall.AnimateDown();
             Assert.False(SoundController.Instance.looped_effects.isPlaying);
         }
+
         [Fact]
         public void TheKrakenTamerWantsTwoMinutesInTheAbyssWhateverTheTimerStartsAt()
         {
